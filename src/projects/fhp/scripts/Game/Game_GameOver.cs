@@ -1,0 +1,103 @@
+public class Game_GameOver
+{
+	#region Member Variables
+
+	private bool		m_Enabled				=	false;
+	private bool		m_AnimFinished			=	false;
+
+	private Sprite      m_sprGameOver           = new Sprite();
+
+	#endregion
+
+	#region Game_GameOver ()
+
+    public Game_GameOver()
+    {
+        // Default Contruction
+    }
+
+	#endregion
+	#region Enabled
+
+	public bool Enabled
+	{
+		get { return m_Enabled; }
+		set { m_Enabled = value; }
+	}
+
+	#endregion
+	#region AnimFinished
+
+	public bool AnimFinished
+	{
+		get { return m_AnimFinished; }
+		set { m_AnimFinished = value; }
+	}
+
+	#endregion
+	#region CompleteAnimStarted
+
+	public bool CompleteAnimStarted
+	{
+		get { return m_Enabled; }
+	}
+
+	#endregion
+
+	#region Initialise ()
+	
+	public void Initialise ()
+	{
+        m_sprGameOver.Load("hud/gameover.png", new UnityEngine.Vector2(Game.m_pInstance.m_fDesignedWidth / 2, Game.m_pInstance.m_fDesignedHeight / 2), enums._ORIGIN.Center);            
+	}
+
+	#endregion
+	#region Start ()
+
+	public void Start ()
+	{
+		m_Enabled		= true;
+		m_AnimFinished  = false;
+
+		// Position Animation Setting Up
+		float				fTiming		=	0.001f;
+		Graph.CLinear		fAlphaAnim	=	new Graph.CLinear();
+		fAlphaAnim.Add(new UnityEngine.Vector4(0,0,0,0),		0);
+		fAlphaAnim.Add(new UnityEngine.Vector4(0,0,0,0),		(fTiming));
+		fAlphaAnim.Add(new UnityEngine.Vector4(0.5f,0,0,0),		(250+fTiming));
+		fAlphaAnim.Add(new UnityEngine.Vector4(0.5f,0,0,0),		(500+fTiming));
+		fAlphaAnim.Add(new UnityEngine.Vector4(0,0,0,0),		(1000+fTiming));
+		fAlphaAnim.DeleteWhenFinished	=	true;
+		fAlphaAnim.Loopable				=	false;
+		m_sprGameOver.Add(enums._TRANSFORM.Fade,fAlphaAnim);
+
+		Graph.CLinear		fScaleAnim	=	new Graph.CLinear();
+		fScaleAnim.Add(new UnityEngine.Vector4(1,0,0,0),		0);
+		fScaleAnim.Add(new UnityEngine.Vector4(1,0,0,0),		(fTiming));
+		fScaleAnim.Add(new UnityEngine.Vector4(2,0,0,0),		(1000+fTiming));
+		fScaleAnim.DeleteWhenFinished	=	true;
+		fScaleAnim.Loopable				=	false;
+		m_sprGameOver.Add(enums._TRANSFORM.Scale,fScaleAnim);
+	}
+
+	#endregion
+
+	#region Render ()
+
+    public void Render()
+    {
+		// Render Graphic
+		if(m_Enabled == true)
+		{
+	    	m_sprGameOver.Render();
+
+			// Check Anim
+			if(m_sprGameOver.AnimCount == 0)
+			{
+				Enabled 		= false;
+				AnimFinished	= true;
+			}
+		}
+    }
+	#endregion
+}
