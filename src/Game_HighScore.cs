@@ -422,7 +422,7 @@ public class Game_HighScore
 			if(m_hspBackBtn.Check(pTouch.m_vPosition.x,pTouch.m_vPosition.y,true)==true)
 			{
 				if(m_DisableBackButton==false && m_Moving==false)
-					Game.m_pInstance.Title.State = TitleManager._STATE.Menu;
+					Game.m_pInstance.Title.State = Game_Title._TITLESTATE.Menu;
 			}
 			
 			if(m_hspPlayAgainBtn.Check(pTouch.m_vPosition.x,pTouch.m_vPosition.y,true)==true)

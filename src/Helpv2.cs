@@ -120,9 +120,9 @@ public class Helpv2
 			
 			if(m_hspMenuBtn.Check(pTouch.m_vPosition.x,pTouch.m_vPosition.y,true)==true)
 			{
-				if(pTouch.m_State == Game_Controller.CTouch._STATE.ACTIVE)
+				if(pTouch.m_State == Game_Controller._STATE.Swiping)
 				{
-					Game.m_pInstance.Title.State = TitleManager._STATE.Menu;
+					Game.m_pInstance.Title.State = Game_Title._TITLESTATE.Menu;
 				}
 			}
 			
@@ -130,7 +130,7 @@ public class Helpv2
 			{
 				if(m_hspNextBtn.Check(pTouch.m_vPosition.x,pTouch.m_vPosition.y,true)==true)
 				{
-					if(pTouch.m_State == Game_Controller.CTouch._STATE.ACTIVE)
+					if(pTouch.m_State == Game_Controller._STATE.Swiping)
 					{
 						if(m_PageViewID < m_PageCount-1)
 							m_Animating = 2;
@@ -139,7 +139,7 @@ public class Helpv2
 				
 				if(m_hspBackBtn.Check(pTouch.m_vPosition.x,pTouch.m_vPosition.y,true)==true)
 				{
-					if(pTouch.m_State == Game_Controller.CTouch._STATE.ACTIVE)
+					if(pTouch.m_State == Game_Controller._STATE.Swiping)
 					{
 						if(m_PageViewID>0)
 							m_Animating = 1;

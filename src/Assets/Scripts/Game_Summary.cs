@@ -364,7 +364,7 @@ public class Game_Summary
 		for (int i = 0; i < Game.m_pInstance.GameController.HowManyTouches(); i++)
 		{
 			ctr = Game.m_pInstance.GameController.TouchData(i);
-			if (ctr.m_State == Game_Controller.CTouch.TOUCHSTATE.Began && ClickTimer <= 0.0f)
+			if (ctr.m_State == Game_Controller._STATE.Swiping && ClickTimer <= 0.0f)
 			{
 				if (m_hspPlay.Check(ctr.m_vPosition.x, ctr.m_vPosition.y, true))
 				{

@@ -15,6 +15,12 @@ public class Game_Title
     Game_HighScore		m_HighScore = new Game_HighScore();
     UIParticleSystem	m_System    = new UIParticleSystem();
     
+    // the title's screens: State's values
+    public static class _TITLESTATE
+    {
+        public const int Menu = 0;
+    }
+
     // store the highscore to be displayed in this class
     public class StoreHighScore
     {
