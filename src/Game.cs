@@ -84,6 +84,26 @@ public class Game : MonoBehaviour
             case _STATE.TitleScreen:
                 m_Title.Render();
                 break;
+
+            case _STATE.LoadMainGame:
+                // the lives and score first: the level's details show them
+                m_MainGame.StartNewGame();
+                m_MainGame.LoadLevel();
+                break;
+
+            case _STATE.MainGame:
+                m_MainGame.Render();
+                if (m_MainGame.State == Game_MainGame._MAINGAME.QuitGame)
+                    BackToTitle();
+                break;
         }
+    }
+
+    void BackToTitle()
+    {
+        m_MainGame.RemoveMolesFromLevel();
+        m_MainGame.MusicStop(0);
+        m_Title.State = Game_Title._TITLESTATE.Menu;
+        m_State = _STATE.TitleScreen;
     }
 }

@@ -75,4 +75,87 @@ public static class Play
         Rect uv = Game.m_pInstance.ContactSheet.Image(_image).UV;
         return GUI.drawCalls.FindAll(delegate(DrawCall _call) { return _call.texCoords.Equals(uv); });
     }
+
+    public static readonly Rect TitlePlay = new Rect(816, 301, 118, 118);
+    public static readonly Rect TitleResume = new Rect(902, 476, 106, 50);
+    public static readonly Rect SummaryPlay = new Rect(620, 549, 182, 63);
+    public static readonly Rect SummaryQuit = new Rect(503, 549, 81, 63);
+
+    /// Settings as a paused game's Quit leaves them.
+    public static string SavedGame(int _level, int _score, int _lives)
+    {
+        PlayerPrefs.filePath = Path.GetTempFileName();
+        PlayerPrefs.SetInt("ResumeLevel", _level);
+        PlayerPrefs.SetInt("ResumeScore", _score);
+        PlayerPrefs.SetInt("ResumeLives", _lives);
+        PlayerPrefs.Save();
+        return PlayerPrefs.filePath;
+    }
+
+    /// The title's button, then the summary's Play once it answers, then the countdown.
+    public static Game StartPlaying(Rect _titlebutton, int _seed = 1, string _prefs = null)
+    {
+        Game game = StartAtTitle(_seed, _prefs);
+        Tap(_titlebutton);
+        Wait(2.1f);
+        Tap(SummaryPlay);
+        Wait(3.4f);
+        Assert.Equal(Game_MainGame._MAINGAME.Playing, game.MainGame.State);
+        return game;
+    }
+
+    /// The hole of a mole of that kind that stands up now, or -1.
+    public static int UpMole(string _kind)
+    {
+        List<Game_Data.LayoutItem> holes = Game.m_pInstance.GameData.LevelLayoutID(0).Items;
+        foreach (DrawCall call in Drawn("moles/" + _kind + "_base.png"))
+        {
+            for (int hole = 0; hole < holes.Count; hole++)
+            {
+                float scale = (float)holes[hole].Scale;
+                if (System.Math.Abs(call.position.x + call.position.width / 2 - holes[hole].Position.x) < 1
+                    && call.position.y + call.position.height <= holes[hole].Position.y - 349 * scale)
+                    return hole;
+            }
+        }
+        return -1;
+    }
+
+    /// The middle of a hole's hit area, where its mole stands when it is up.
+    public static Vector2 HoleTarget(int _hole)
+    {
+        Game_Data.LayoutItem item = Game.m_pInstance.GameData.LevelLayoutID(0).Items[_hole];
+        return new Vector2(item.Position.x, item.Position.y - 490 * (float)item.Scale + 10);
+    }
+
+    /// Waits for a mole of that kind to stand up and returns its hole, or -1 after the time given.
+    public static int WaitForMole(string _kind, float _seconds)
+    {
+        for (float time = 0; time < _seconds; time += FrameTime)
+        {
+            int hole = UpMole(_kind);
+            if (hole != -1)
+                return hole;
+            Frame();
+        }
+        return -1;
+    }
+
+    public static int TapMole(string _kind, float _seconds = 30)
+    {
+        int hole = WaitForMole(_kind, _seconds);
+        Assert.NotEqual(-1, hole);
+        Tap(HoleTarget(hole).x, HoleTarget(hole).y);
+        return hole;
+    }
+
+    /// Where a mole in that hole is drawn now.
+    public static Rect MoleRect(string _kind, int _hole)
+    {
+        float x = Game.m_pInstance.GameData.LevelLayoutID(0).Items[_hole].Position.x;
+        return Drawn("moles/" + _kind + "_base.png").Find(delegate(DrawCall _call)
+        {
+            return System.Math.Abs(_call.position.x + _call.position.width / 2 - x) < 1;
+        }).position;
+    }
 }

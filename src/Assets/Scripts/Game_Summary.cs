@@ -140,7 +140,7 @@ public class Game_Summary
 		#region Start()
 		m_MoleList = Game.m_pInstance.GameData.MoleList;
 
-		m_Increaselevel = !_lostlive;
+		m_Increaselevel = !_lostlive && !_firstlevelplayed;
 		ClickTimer = 2.0f;
 
 		int MolesClicked = Game.m_pInstance.MainGame.GameDetails.MolesClicked;

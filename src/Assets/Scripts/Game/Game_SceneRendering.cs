@@ -29,7 +29,16 @@ public class Game_SceneRendering
 	public Scene2D FrontStage{get {return m_FrontStage;}}
 	
 	public Game_SceneRendering()
-	{}
+	{
+		m_OverlayScene.Add(m_BackHole1);
+		m_OverlayScene.Add(m_BackHole2);
+		m_OverlayScene.Add(m_BackHole3);
+		m_OverlayScene.Add(m_MidHole1);
+		m_OverlayScene.Add(m_MidHole2);
+		m_OverlayScene.Add(m_FrontHole1);
+		m_OverlayScene.Add(m_FrontHole2);
+		m_OverlayScene.Add(m_FrontHole3);
+	}
 
 
 	public void Initialise(Game_Data _gamedata)

@@ -701,7 +701,7 @@ public class Game_MainGame
 
         Game.m_pInstance.State = Game._STATE.MainGame;
 
-        m_Summary.Start(false,false);
+        m_Summary.Start(false,FirstLevelPlayed);
         m_State = _MAINGAME.SummaryScreen;
         
 

@@ -1,0 +1,77 @@
+using UnityEngine;
+using Xunit;
+
+public class SpecialMoleTests
+{
+    [Fact]
+    public void AWhiteFlagCostsTheMolesPointsAndAMedicCostsItsOwn()
+    {
+        Game game = Play.StartPlaying(Play.TitleResume, 1, Play.SavedGame(1, 100, 3));
+        Game_Details details = game.MainGame.GameDetails;
+        for (int tries = 0; tries < 20 && game.MainGame.WhiteFlagsHits == 0; tries++)
+        {
+            int score = details.Score;
+            Play.TapMole("softhat");
+            Assert.Equal(score + (game.MainGame.WhiteFlagsHits == 0 ? 5 : -5), details.Score);
+        }
+        Assert.Equal(1, game.MainGame.WhiteFlagsHits);
+
+        game = Play.StartPlaying(Play.TitleResume, 1, Play.SavedGame(7, 1000, 3));
+        Play.TapMole("medic");
+        Assert.Equal(975, game.MainGame.GameDetails.Score);
+        Assert.Equal(1, game.MainGame.MedicsHit);
+    }
+
+    [Fact]
+    public void AGunnerLeftUpFires()
+    {
+        Game game = Play.StartPlaying(Play.TitleResume, 1, Play.SavedGame(14, 100, 3));
+        Game_Details details = game.MainGame.GameDetails;
+        Assert.NotEqual(-1, Play.WaitForMole("gunner", 30));
+        for (int frame = 0; frame < 300 && details.Lives == 3; frame++)
+            Play.Frame();
+        Assert.Equal(2, details.Lives);
+        Play.Frame();
+        Assert.True(details.RedHitGraphic.Alpha > 0);
+    }
+
+    [Fact]
+    public void AParachuteGivesALifeAndABullyBeefItsBonus()
+    {
+        Game game = Play.StartPlaying(Play.TitleResume, 2, Play.SavedGame(15, 100, 2));
+        int hole = Play.WaitForMole("parachute", 60);
+        Assert.True(hole >= 6);   // a back hole
+        Play.Wait(1.5f);
+        Rect parachute = Play.MoleRect("parachute", hole);
+        Play.Tap(parachute.x + parachute.width / 2, parachute.y + parachute.height / 2);
+        Assert.Equal(3, game.MainGame.GameDetails.Lives);
+
+        game = Play.StartPlaying(Play.TitleResume, 1, Play.SavedGame(4, 100, 3));
+        Play.TapMole("bullybeef");
+        Assert.Equal(50, game.MainGame.GameDetails.BonusScore);
+        Assert.Equal(150, game.MainGame.GameDetails.Score);
+    }
+
+    [Fact]
+    public void AGeneralsHatStartsTheFingerFrenzyAndTheClockWaits()
+    {
+        Game game = Play.StartPlaying(Play.TitleResume, 1, Play.SavedGame(19, 100, 3));
+        Game_Details details = game.MainGame.GameDetails;
+        int hole = Play.TapMole("general");
+        Assert.Equal(200, details.Score);
+        Play.Wait(0.6f);   // he goes down, then throws his hat
+        Play.Tap(Play.HoleTarget(hole).x, Play.HoleTarget(hole).y);
+        Assert.True(game.MainGame.RunningWaveBonus);
+
+        float clock = details.LevelBar.Graphic.Size.x;
+        Play.Wait(1.0f);
+        Assert.Equal(clock, details.LevelBar.Graphic.Size.x);
+        Assert.NotEqual(-1, Play.WaitForMole("general", 5));   // the waves
+        for (int frame = 0; frame < 1800 && game.MainGame.RunningWaveBonus; frame++)
+            Play.Frame();
+        Assert.False(game.MainGame.RunningWaveBonus);
+        Assert.Equal(clock, details.LevelBar.Graphic.Size.x, 0);
+        Play.Wait(1.0f);
+        Assert.True(details.LevelBar.Graphic.Size.x < clock);
+    }
+}
