@@ -158,4 +158,29 @@ public static class Play
             return System.Math.Abs(_call.position.x + _call.position.width / 2 - x) < 1;
         }).position;
     }
+
+    public static bool WaitFor(Game_MainGame._MAINGAME _state, float _seconds)
+    {
+        for (float time = 0; time < _seconds && Game.m_pInstance.MainGame.State != _state; time += FrameTime)
+            Frame();
+        return Game.m_pInstance.MainGame.State == _state;
+    }
+
+    /// Hits the soldiers for ten seconds, then lets the clock run out: the level is won, and its
+    /// animation plays.
+    public static void WinLevel()
+    {
+        for (float time = 0; time < 10; time += FrameTime)
+        {
+            int hole = UpMole("softhat");
+            if (hole != -1)
+            {
+                Tap(HoleTarget(hole).x, HoleTarget(hole).y);
+                time += FrameTime;
+            }
+            else
+                Frame();
+        }
+        Assert.True(WaitFor(Game_MainGame._MAINGAME.CompletedPassed, 60));
+    }
 }
