@@ -85,6 +85,10 @@ public class Game : MonoBehaviour
                 m_Title.Render();
                 break;
 
+            case _STATE.KeyboardEntry:
+                m_KeyboardEntry.Render();
+                break;
+
             case _STATE.LoadMainGame:
                 // the lives and score first: the level's details show them
                 m_MainGame.StartNewGame();
@@ -93,6 +97,14 @@ public class Game : MonoBehaviour
 
             case _STATE.MainGame:
                 m_MainGame.Render();
+                if (m_MainGame.State == Game_MainGame._MAINGAME.GameOver)
+                {
+                    // the title puts the score in the table and opens the keyboard at its row
+                    m_Title.StoreHighscoreData.EnableHighScoreDisplay = true;
+                    m_Title.StoreHighscoreData.Score = m_MainGame.GameDetails.Score;
+                    m_Title.StoreHighscoreData.Level = m_MainGame.GameDetails.Level;
+                    BackToTitle();
+                }
                 if (m_MainGame.State == Game_MainGame._MAINGAME.QuitGame)
                     BackToTitle();
                 break;

@@ -221,13 +221,13 @@ public class Game_Keyboard
         if(_clear)
         {
             UserName=string.Empty;          
+            Game.m_pInstance.Title.HighScore.ScrollScoresUp(_movetoposition);
+            NamePositionID = 9-_movetoposition;
         }
         
         FontName.Text(UserName);    
         Game.m_pInstance.State = Game._STATE.KeyboardEntry;
         Game.m_pInstance.Title.HighScore.UpdateRankImages();
-        Game.m_pInstance.Title.HighScore.ScrollScoresUp(_movetoposition);
-        NamePositionID = 9-_movetoposition;
     }
         
     public void Render()
@@ -350,7 +350,7 @@ public class Game_Keyboard
     
     private void AddSymbol(string _char, Symbol _symbol)
     {
-        if(UserName.Length <= 20 && _symbol != null)
+        if(UserName.Length < 20 && _symbol != null)
         {
             UserName+=_char;
             FontName.Text(UserName);              
