@@ -434,6 +434,7 @@ public class Game_HighScore
 					PlayerPrefs.SetInt("ResumeScore", 0);
 					PlayerPrefs.SetInt("ResumeLives", 0);
 					PlayerPrefs.Save();
+					Game.m_pInstance.MainGame.GameDetails.StartLevel = 0;
 				}
 			}
 		}

@@ -102,6 +102,19 @@ public class LevelEndTests
         Assert.Equal(Game._STATE.TitleScreen, game.State);
     }
 
+    [Fact]
+    public void ANewGameAfterAResumedOneStartsAtTheFirstLevel()
+    {
+        Game game = Play.StartPlaying(Play.TitleResume, 1, Play.SavedGame(4, 1700, 2));
+        Game_Details details = game.MainGame.GameDetails;
+        Assert.Equal(new int[] { 4, 1700, 2 }, new int[] { details.Level, details.Score, details.Lives });
+        Play.Tap(65, 150);
+        Play.Tap(new Rect(24, 236, 81, 64));   // the pause menu's Quit
+        Play.Wait(0.1f);
+        Play.Tap(Play.TitlePlay);
+        Assert.Equal(new int[] { 0, 0, 3 }, new int[] { details.Level, details.Score, details.Lives });
+    }
+
     static string Moles()
     {
         string drawn = string.Empty;

@@ -266,6 +266,7 @@ public class Game_Title
 					PlayerPrefs.SetInt("ResumeScore", 0);
 					PlayerPrefs.SetInt("ResumeLives", 0);
 					PlayerPrefs.Save();
+					Game.m_pInstance.MainGame.GameDetails.StartLevel = 0;
 					cTouch.Clear();
                 }
 
