@@ -46,6 +46,20 @@ public class SpecialMoleTests
         Play.Tap(parachute.x + parachute.width / 2, parachute.y + parachute.height / 2);
         Assert.Equal(3, game.MainGame.GameDetails.Lives);
 
+        // once his fall has ended, a tap on him gives nothing, counts as a miss, and the level goes on
+        game = Play.StartPlaying(Play.TitleResume, 2, Play.SavedGame(15, 100, 2));
+        hole = Play.WaitForMole("parachute", 60);
+        do
+        {
+            parachute = Play.MoleRect("parachute", hole);
+            Play.Frame();
+        } while (!parachute.Equals(Play.MoleRect("parachute", hole)));
+        Play.Tap(parachute.x + parachute.width / 2, parachute.y + parachute.height / 2);
+        Play.Frame();
+        Game_Details details = game.MainGame.GameDetails;
+        Assert.Equal(new int[] { 2, 95, 0 }, new int[] { details.Lives, details.Score, details.BonusScore });
+        Assert.Equal(Game_MainGame._MAINGAME.Playing, game.MainGame.State);
+
         game = Play.StartPlaying(Play.TitleResume, 1, Play.SavedGame(4, 100, 3));
         Play.TapMole("bullybeef");
         Assert.Equal(50, game.MainGame.GameDetails.BonusScore);

@@ -1845,7 +1845,7 @@ public class Game_MainGame
                         {
                             Baseitem.TransformItem Trans = molePtr.BaseGraphic.GetAnimType(enums._TRANSFORM.Position);
 
-                            if (Trans.m_Transform.TimeThroughAnim <= 3000)
+                            if (Trans != null && Trans.m_Transform.TimeThroughAnim <= 3000)
                             {
                                 Vector2 CenterPoint = molePtr.BaseGraphic.CenterPoint();
                                 float res = (test - CenterPoint).magnitude;
