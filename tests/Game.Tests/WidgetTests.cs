@@ -99,6 +99,18 @@ public class WidgetTests
         Assert.Equal(new Rect(200, -65, 200, 330), Draw(scene));
         scene.Items.Clear();
         Assert.Empty(scene.Children);
+
+        // the game's stages give up one sprite, or all of them
+        Game_SceneRendering stages = new Game_SceneRendering();
+        stages.AddToFrontStage(a);
+        stages.AddToFrontStage(b);
+        stages.AddToBackStage(b);
+        stages.RemoveFromStage(a);
+        Assert.Equal(new Baseitem[] { b }, stages.FrontStage.Children);
+        Assert.Equal(new Baseitem[] { b }, stages.BackStage.Children);
+        stages.RemoveFromStage(null);
+        Assert.Empty(stages.FrontStage.Children);
+        Assert.Empty(stages.BackStage.Children);
         GUI.drawCalls.Clear();
         scene.Render();
         Assert.Empty(GUI.drawCalls);

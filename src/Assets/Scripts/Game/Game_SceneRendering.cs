@@ -95,11 +95,13 @@ public class Game_SceneRendering
 		m_FrontStage.Add(_sprite);
 	}
 	
+	// null takes every sprite off
 	public void RemoveFromStage(Sprite _sprite)
 	{
-		m_BackStage.Items.Clear();
-		m_MidStage.Items.Clear();
-		m_FrontStage.Items.Clear();
+		System.Predicate<Scene2D.Item> match = delegate(Scene2D.Item _item) { return _sprite == null || _item.Data == _sprite; };
+		m_BackStage.Items.RemoveAll(match);
+		m_MidStage.Items.RemoveAll(match);
+		m_FrontStage.Items.RemoveAll(match);
 	}
 	
 	public void AddHoleFronts()
