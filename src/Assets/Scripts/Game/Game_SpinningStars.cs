@@ -71,6 +71,7 @@ public class Game_SpinningStars
 	private void CreateFrame(_Stage _type, string _filename)
 	{
 		StarFrame frame = new StarFrame();
+		frame.CreateFrame(_filename);
 		
 		if(_type == _Stage.Back)
 			m_FrameBack.Add(frame);
