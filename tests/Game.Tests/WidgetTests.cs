@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -122,6 +123,23 @@ public class WidgetTests
         scene.Add(font);
         scene.Position = new Vector2(0, -50);
         Assert.Equal(new Rect(484, 234, 32, 32), Draw(scene));
+
+        // a centred text that moves keeps its alignment, past a symbol the font lacks
+        LargeBitmapFont moved = new LargeBitmapFont();
+        moved.InitialiseFromXml("Textures/font_largenumbers");
+        moved.Alignment = LargeBitmapFont._Alignment.CENTER;
+        moved.IgnoreDirtyFlag = true;
+        moved.Text("7x10");
+        moved.Position = new Vector2(500, 300);
+        moved.UpdatePosition();
+        GUI.drawCalls.Clear();
+        moved.Render();
+        List<DrawCall> calls = new List<DrawCall>(GUI.drawCalls);
+        moved.Text("7x10");
+        GUI.drawCalls.Clear();
+        moved.Render();
+        Assert.Equal(GUI.drawCalls.ConvertAll(delegate(DrawCall _call) { return _call.position; }),
+            calls.ConvertAll(delegate(DrawCall _call) { return _call.position; }));
     }
 
     [Fact]

@@ -127,6 +127,8 @@ public class LargeBitmapFont : Baseitem
 
 	private List<LargeBitmapFont.Character> m_StringGraphics = new List<LargeBitmapFont.Character>();
 
+	private float m_AlignmentOffset;
+
 	public Texture2D FontTexture
 	{
 		get
@@ -346,14 +348,16 @@ public class LargeBitmapFont : Baseitem
 
 	public void UpdatePosition()
 	{
+		int num = 0;
 		for (int i = 0; i < this.TextString.Length; i++)
 		{
-			if (i < this.m_StringGraphics.Count)
+			if (num < this.m_StringGraphics.Count && this.FindLetter((int)this.TextString[i]) != null)
 			{
 				Vector2 position = this.Position + this.OffsetPosition;
-				position.x += this.DefaultLetterWidth * this.Scale * (float)i + this.Padding * (float)i;
-				this.m_StringGraphics[i].Graphic.Position = position;
-				this.m_StringGraphics[i].Position = position;
+				position.x += this.DefaultLetterWidth * this.Scale * (float)i + this.Padding * (float)i - this.Padding - this.m_AlignmentOffset;
+				this.m_StringGraphics[num].Graphic.Position = position;
+				this.m_StringGraphics[num].Position = position;
+				num++;
 			}
 		}
 	}
@@ -374,6 +378,7 @@ public class LargeBitmapFont : Baseitem
 		else if (this.m_Alignment == LargeBitmapFont._Alignment.RIGHT)
 		{
 		}
+		this.m_AlignmentOffset = num;
 		for (int i = 0; i < this.TextString.Length; i++)
 		{
 			LargeBitmapFont.Character character = new LargeBitmapFont.Character();
