@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 using System.IO;
 using Extensions;
 
@@ -464,20 +465,20 @@ public class Game_Data
 								
 						// collect offsets
 						string[] arr_vals = xml_resources.FindChildWithName("Base").Attributes["Offset"].Value.Split(',');
-						vec2.x = float.Parse( arr_vals[0] );
-						vec2.y = float.Parse( arr_vals[1] );
+						vec2.x = float.Parse( arr_vals[0], CultureInfo.InvariantCulture );
+						vec2.y = float.Parse( arr_vals[1], CultureInfo.InvariantCulture );
 						_md.Resource.Pouch.Offset = vec2;
 						arr_vals = xml_resources.FindChildWithName("Hat").Attributes["Offset"].Value.Split(',');
-						vec2.x = float.Parse( arr_vals[0] );
-						vec2.y = float.Parse( arr_vals[1] );
+						vec2.x = float.Parse( arr_vals[0], CultureInfo.InvariantCulture );
+						vec2.y = float.Parse( arr_vals[1], CultureInfo.InvariantCulture );
 						_md.Resource.Hat.Offset = vec2;
 						arr_vals = xml_resources.FindChildWithName("FaceNormal").Attributes["Offset"].Value.Split(',');
-						vec2.x = float.Parse( arr_vals[0] );
-						vec2.y = float.Parse( arr_vals[1] );
+						vec2.x = float.Parse( arr_vals[0], CultureInfo.InvariantCulture );
+						vec2.y = float.Parse( arr_vals[1], CultureInfo.InvariantCulture );
 						_md.Resource.FaceNormal.Offset = vec2;
 						arr_vals = xml_resources.FindChildWithName("FaceHit").Attributes["Offset"].Value.Split(',');
-						vec2.x = float.Parse( arr_vals[0] );
-						vec2.y = float.Parse( arr_vals[1] );
+						vec2.x = float.Parse( arr_vals[0], CultureInfo.InvariantCulture );
+						vec2.y = float.Parse( arr_vals[1], CultureInfo.InvariantCulture );
 						_md.Resource.FaceHit.Offset = vec2;
 						
 						m_MoleData.Add(_md);
@@ -497,13 +498,13 @@ public class Game_Data
 							LayoutItem item = new LayoutItem();
 							
 							item.Resource = (xml_lel.Attributes["Resource"] as XmlNode).InnerText;
-							item.Scale = double.Parse((xml_lel.Attributes["Scale"] as XmlNode).InnerText);
+							item.Scale = double.Parse((xml_lel.Attributes["Scale"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
 							item.Stage = (xml_lel.Attributes["Stage"] as XmlNode).InnerText;
 							
 							Vector2 vec = vec2;
 							string[] arr_vals = (xml_lel.Attributes["Position"] as XmlNode).InnerText.Split(',');
-							vec.x = float.Parse(arr_vals[0]);
-							vec.y = float.Parse(arr_vals[1]);
+							vec.x = float.Parse(arr_vals[0], CultureInfo.InvariantCulture);
+							vec.y = float.Parse(arr_vals[1], CultureInfo.InvariantCulture);
 							
 							vec.y += 30.0f;
 							item.Position = vec;
@@ -589,30 +590,30 @@ public class Game_Data
 						{
 							if (node.Name == "Start")
 							{
-								lt.MaxStartTime = float.Parse((node.Attributes["MaxTime"] as XmlNode).InnerText);
-								lt.StartTime = float.Parse((node.Attributes["Time"] as XmlNode).InnerText);	
-								lt.StartSpeed = float.Parse((node.Attributes["Speed"] as XmlNode).InnerText);
-								lt.PercentageNeeded = float.Parse((node.Attributes["PercentageNeeded"] as XmlNode).InnerText);
-								lt.WhiteFlagPercentage = float.Parse((node.Attributes["WhiteFlag"] as XmlNode).InnerText);
+								lt.MaxStartTime = float.Parse((node.Attributes["MaxTime"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
+								lt.StartTime = float.Parse((node.Attributes["Time"] as XmlNode).InnerText, CultureInfo.InvariantCulture);	
+								lt.StartSpeed = float.Parse((node.Attributes["Speed"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
+								lt.PercentageNeeded = float.Parse((node.Attributes["PercentageNeeded"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
+								lt.WhiteFlagPercentage = float.Parse((node.Attributes["WhiteFlag"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
 								lt.FrenzyWaves = int.Parse((node.Attributes["FrenzyWaves"] as XmlNode).InnerText);
 								
 							}
 							if (node.Name == "Mole")
 							{
 								lt.StartTimeBetweenMoles = new LevelTimings.Timing();
-								lt.StartTimeBetweenMoles.Value = float.Parse((node.Attributes["TimeBetween"] as XmlNode).InnerText);
+								lt.StartTimeBetweenMoles.Value = float.Parse((node.Attributes["TimeBetween"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
 								lt.StartTimeBetweenMoles.MinimumValue = 0.0f;
 								lt.StartTimeMoleStaysFor = new LevelTimings.Timing();
-								lt.StartTimeMoleStaysFor.Value = float.Parse((node.Attributes["TimeStaysForPercentage"] as XmlNode).InnerText);
+								lt.StartTimeMoleStaysFor.Value = float.Parse((node.Attributes["TimeStaysForPercentage"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
 								lt.StartTimeMoleStaysFor.MinimumValue = 0.0f;	
 							}
 							if (node.Name =="AllowMultiple")
 							{
 								Vector4 perc = new Vector4(0,0,0,0);
-								perc.x = float.Parse((node.Attributes["Single"] as XmlNode).InnerText);
-								perc.y = float.Parse((node.Attributes["Dual"] as XmlNode).InnerText);
-								perc.z = float.Parse((node.Attributes["Triple"] as XmlNode).InnerText);
-								perc.w = float.Parse((node.Attributes["Quad"] as XmlNode).InnerText);
+								perc.x = float.Parse((node.Attributes["Single"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
+								perc.y = float.Parse((node.Attributes["Dual"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
+								perc.z = float.Parse((node.Attributes["Triple"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
+								perc.w = float.Parse((node.Attributes["Quad"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
 						
 								lt.MultiplePercentages = perc;
 							}
@@ -631,7 +632,7 @@ public class Game_Data
 							// Node NAME = (BOMB)BasicMole, HardMole ... & etc
 							lmd.Name = lnode.ChildNodes[q].Name;
 							// Attribute  PercentageAppear = "30" 
-							lmd.Percentage = float.Parse((lnode.ChildNodes[q].Attributes["PercentageAppear"] as XmlNode).InnerText);
+							lmd.Percentage = float.Parse((lnode.ChildNodes[q].Attributes["PercentageAppear"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
 
 							leveldata.PercentageMoleData.Add(lmd);
 						}

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +26,24 @@ public class StartTests
             foreach (Game_Data.LevelMoleData mole in game.GameData.LevelDataID(level).PercentageMoleData)
                 total += mole.Percentage;
             Assert.Equal(100.0f, total);
+        }
+    }
+
+    [Fact]
+    public void TheDataReadsAlikeWhereTheDecimalMarkIsAComma()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Game game = Play.Start();
+            Assert.Equal(0.5, game.GameData.LevelLayoutID(0).Items[0].Scale);
+            Assert.Equal(1.5f, game.GameData.LevelDataID(0).Timings.StartTimeBetweenMoles.Value);
+            Assert.Equal(0.0625f, game.ContactSheet.Image("largenumbers/1.png").UV.width, 4);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
         }
     }
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class Util
 {
@@ -31,25 +32,25 @@ public class Util
     public static Vector2 Parse2(string text)
     {
         string[] temp = text.Split(new char[] { ',' });
-        return new Vector2(float.Parse(temp[0]), float.Parse(temp[1]));
+        return new Vector2(float.Parse(temp[0], CultureInfo.InvariantCulture), float.Parse(temp[1], CultureInfo.InvariantCulture));
     }
 
     public static Vector3 Parse3(string text)
     {
         string[] temp = text.Split(new char[] { ',' });
-        return new Vector3(float.Parse(temp[0]), float.Parse(temp[1]), float.Parse(temp[2]));
+        return new Vector3(float.Parse(temp[0], CultureInfo.InvariantCulture), float.Parse(temp[1], CultureInfo.InvariantCulture), float.Parse(temp[2], CultureInfo.InvariantCulture));
     }
 
     public static Vector4 Parse4(string text)
     {
         string[] temp = text.Split(new char[] { ',' });
-        return new Vector4(float.Parse(temp[0]), float.Parse(temp[1]), float.Parse(temp[2]), float.Parse(temp[3]));
+        return new Vector4(float.Parse(temp[0], CultureInfo.InvariantCulture), float.Parse(temp[1], CultureInfo.InvariantCulture), float.Parse(temp[2], CultureInfo.InvariantCulture), float.Parse(temp[3], CultureInfo.InvariantCulture));
     }
 
     public static Rect ParseRect(string text)
     {
         string[] temp = text.Split(new char[] { ',' });
-        return new Rect(float.Parse(temp[0]), float.Parse(temp[1]), float.Parse(temp[2]), float.Parse(temp[3]));
+        return new Rect(float.Parse(temp[0], CultureInfo.InvariantCulture), float.Parse(temp[1], CultureInfo.InvariantCulture), float.Parse(temp[2], CultureInfo.InvariantCulture), float.Parse(temp[3], CultureInfo.InvariantCulture));
     }
     #endregion
     //------------------------------------------
