@@ -81,9 +81,12 @@ public class SpecialMoleTests
         Play.Wait(1.0f);
         Assert.Equal(clock, details.LevelBar.Graphic.Size.x);
         Assert.NotEqual(-1, Play.WaitForMole("general", 5));   // the waves
+        int score = details.Score;
+        // a finger on the corner by the pause button is no miss, even as the frenzy ends and no soldier is up
         for (int frame = 0; frame < 1800 && game.MainGame.RunningWaveBonus; frame++)
-            Play.Frame();
+            Play.Frame(Play.Finger(150, 30, TouchPhase.Began));
         Assert.False(game.MainGame.RunningWaveBonus);
+        Assert.Equal(score, details.Score);
         Assert.Equal(clock, details.LevelBar.Graphic.Size.x, 0);
         Play.Wait(1.0f);
         Assert.True(details.LevelBar.Graphic.Size.x < clock);

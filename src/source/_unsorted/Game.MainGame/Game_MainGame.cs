@@ -1727,18 +1727,18 @@ public class Game_MainGame
         for (int i = 0; i < Game.m_pInstance.GameController.HowManyTouches(); i++)
         {
             clicked = true;
+            touch = Game.m_pInstance.GameController.TouchData(i);
+            touchpos = new Vector2(touch.m_vPosition.x, touch.m_vPosition.y);
+
+            if (touch.m_vPosition.y >= Screen.height - 160 && touch.m_vPosition.x <= 180)
+            {
+                passCheckToScreenPosition = false;
+            }
+
             foreach (MoleData molePtr in m_pMoles)
             {
                 if (molePtr.AllowedToBeClicked)
                 {
-                    touch = Game.m_pInstance.GameController.TouchData(i);
-                    touchpos = new Vector2(touch.m_vPosition.x, touch.m_vPosition.y);
-
-                    if (touch.m_vPosition.y >= Screen.height - 160 && touch.m_vPosition.x <= 180)
-                    {
-                        passCheckToScreenPosition = false;
-                    }
-                    
                     if (molePtr.MolePtr.Name.IndexOf("parachute", StringComparison.OrdinalIgnoreCase) == -1)
                     {
                         if (molePtr.HotSpotCollision.Check(touch.m_vPosition.x, touch.m_vPosition.y, true))
