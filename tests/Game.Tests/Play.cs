@@ -104,8 +104,8 @@ public static class Play
         return game;
     }
 
-    /// The hole of a mole of that kind that stands up now, or -1.
-    public static int UpMole(string _kind)
+    /// The hole of a mole of that kind that stands up now (in that hole only, if one is given), or -1.
+    public static int UpMole(string _kind, int _only = -1)
     {
         List<Game_Data.LayoutItem> holes = Game.m_pInstance.GameData.LevelLayoutID(0).Items;
         foreach (DrawCall call in Drawn("moles/" + _kind + "_base.png"))
@@ -113,7 +113,7 @@ public static class Play
             for (int hole = 0; hole < holes.Count; hole++)
             {
                 float scale = (float)holes[hole].Scale;
-                if (System.Math.Abs(call.position.x + call.position.width / 2 - holes[hole].Position.x) < 1
+                if ((_only == -1 || hole == _only) && System.Math.Abs(call.position.x + call.position.width / 2 - holes[hole].Position.x) < 1
                     && call.position.y + call.position.height <= holes[hole].Position.y - 349 * scale)
                     return hole;
             }
@@ -139,6 +139,29 @@ public static class Play
             Frame();
         }
         return -1;
+    }
+
+    /// Hits the soldiers that stand up in the other holes, as a player does, until one of the level's
+    /// kinds stands up in that hole; whether one did in the time given.
+    public static bool WaitForHole(int _hole, float _seconds)
+    {
+        Game game = Game.m_pInstance;
+        for (float time = 0; time < _seconds; time += FrameTime)
+        {
+            int other = -1;
+            foreach (Game_Data.LevelMoleData kind in game.GameData.LevelDataID(game.MainGame.GameDetails.Level).PercentageMoleData)
+            {
+                if (UpMole(kind.Name, _hole) != -1)
+                    return true;
+                if (UpMole(kind.Name) != -1)
+                    other = UpMole(kind.Name);
+            }
+            if (other != -1)
+                Tap(HoleTarget(other).x, HoleTarget(other).y);
+            else
+                Frame();
+        }
+        return false;
     }
 
     public static int TapMole(string _kind, float _seconds = 30)

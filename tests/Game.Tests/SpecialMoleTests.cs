@@ -90,5 +90,11 @@ public class SpecialMoleTests
         Assert.Equal(clock, details.LevelBar.Graphic.Size.x, 0);
         Play.Wait(1.0f);
         Assert.True(details.LevelBar.Graphic.Size.x < clock);
+
+        // left alone, he ends his throw and his hole takes soldiers again
+        game = Play.StartPlaying(Play.TitleResume, 1, Play.SavedGame(19, 100, 3));
+        hole = Play.TapMole("general");
+        Play.Wait(0.6f);
+        Assert.True(Play.WaitForHole(hole, 10));
     }
 }

@@ -1624,7 +1624,7 @@ public class Game_MainGame
                     }
                 }
 
-                if (molePtr.AllowedToBeClicked &&  molePtr.State != MoleState.Pressed && molePtr.State != MoleState.ThrowingHat && !molePtr.FiredGun)
+                if (molePtr.AllowedToBeClicked &&  molePtr.State != MoleState.Pressed && !molePtr.FiredGun)
                 {
                     if (molePtr.State != MoleState.Pressed && molePtr.State != MoleState.ThrowingHat)
                     {
