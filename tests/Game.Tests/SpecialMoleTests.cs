@@ -8,13 +8,16 @@ public class SpecialMoleTests
     {
         Game game = Play.StartPlaying(Play.TitleResume, 1, Play.SavedGame(1, 100, 3));
         Game_Details details = game.MainGame.GameDetails;
+        int hole = -1;
         for (int tries = 0; tries < 20 && game.MainGame.WhiteFlagsHits == 0; tries++)
         {
             int score = details.Score;
-            Play.TapMole("softhat");
+            hole = Play.TapMole("softhat");
             Assert.Equal(score + (game.MainGame.WhiteFlagsHits == 0 ? 5 : -5), details.Score);
         }
         Assert.Equal(1, game.MainGame.WhiteFlagsHits);
+        Play.Wait(0.6f);
+        Assert.True(Play.WaitForHole(hole, 10));   // the hole takes soldiers again
 
         game = Play.StartPlaying(Play.TitleResume, 1, Play.SavedGame(7, 1000, 3));
         Play.TapMole("medic");

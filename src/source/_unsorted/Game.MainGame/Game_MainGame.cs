@@ -1758,6 +1758,10 @@ public class Game_MainGame
                                     molePtr.State = MoleState.Pressed;
                                     AddSpeedBonus(molePtr);
                                 }
+                                else if (molePtr.DoWehaveWhiteFlag)
+                                {
+                                    molePtr.State = MoleState.GoingDown;
+                                }
  
 
                                 moleClicked = molePtr;
