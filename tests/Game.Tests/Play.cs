@@ -153,8 +153,9 @@ public static class Play
             {
                 if (UpMole(kind.Name, _hole) != -1)
                     return true;
-                if (UpMole(kind.Name) != -1)
-                    other = UpMole(kind.Name);
+                int standing = UpMole(kind.Name);
+                if (standing != -1)
+                    other = standing;
             }
             if (other != -1)
                 Tap(HoleTarget(other).x, HoleTarget(other).y);
