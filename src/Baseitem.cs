@@ -30,7 +30,7 @@ public class Baseitem
 
 	private Baseitem m_Parent;
 
-	private List<Baseitem.TransformItem> m_Transforms = new List<Baseitem.TransformItem>();
+	private List<TransformItem> m_Transforms = new List<TransformItem>();
 
 	private Vector2 m_Position = new Vector2(0f, 0f);
 
@@ -254,21 +254,20 @@ public class Baseitem
 
 	public void Add(enums._TRANSFORM _type, Graph.CLinear _graph)
 	{
-		Baseitem.TransformItem transformItem = new Baseitem.TransformItem();
+		TransformItem transformItem = new TransformItem();
 		transformItem.TransformType = _type;
 		transformItem.m_Transform = _graph;
 		this.m_Transforms.Add(transformItem);
 		transformItem.m_Transform.CalculatePercentages();
 	}
 
-	public Baseitem.TransformItem GetAnimType(enums._TRANSFORM _type)
+	public TransformItem GetAnimType(enums._TRANSFORM _type)
 	{
-		foreach (Baseitem.TransformItem current in this.m_Transforms)
+		foreach (TransformItem current in this.m_Transforms)
 		{
 			if (current.TransformType == _type)
 			{
-				Baseitem.TransformItem result = current;
-				return result;
+				return current;
 			}
 		}
 		return null;
@@ -296,7 +295,7 @@ public class Baseitem
 		Vector4 vector = default(Vector4);
 		this.m_TransformOffset.x = 0f;
 		this.m_TransformOffset.y = 0f;
-		foreach (Baseitem.TransformItem current in this.m_Transforms)
+		foreach (TransformItem current in this.m_Transforms)
 		{
 			switch (current.TransformType)
 			{

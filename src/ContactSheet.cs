@@ -15,7 +15,7 @@ public class Util_ContactSheet
 
 	private int m_iSheetCount;
 
-	private List<Util_ContactSheet.DocumentData> m_Documents = new List<Util_ContactSheet.DocumentData>();
+	private List<DocumentData> m_Documents = new List<DocumentData>();
 
 	private List<ContactSheet_Sheet> m_pSheet = new List<ContactSheet_Sheet>();
 
@@ -51,7 +51,7 @@ public class Util_ContactSheet
 		TextAsset textAsset = (TextAsset)Resources.Load(filename, typeof(TextAsset));
 		MemoryStream memoryStream = new MemoryStream(textAsset.bytes);
 		XmlTextReader reader = new XmlTextReader(memoryStream);
-		Util_ContactSheet.DocumentData documentData = new Util_ContactSheet.DocumentData();
+		DocumentData documentData = new DocumentData();
 		documentData.m_pDocument = new XmlDocument();
 		documentData.m_pDocument.Load(reader);
 		this.m_Documents.Add(documentData);
@@ -213,10 +213,7 @@ public class ContactSheet_Image
 
 	public void Load(XmlNode _node)
 	{
-		this.Filename = this.Filename.TrimStart(new char[]
-		{
-			'/'
-		});
+		this.Filename = this.Filename.TrimStart('/');
 		this.Filename = _node.Attributes["Filename"].InnerText;
 		this.Size = Util.Parse2(_node.Attributes["Size"].InnerText);
 		this.TrimSize = Util.Parse2(_node.Attributes["TrimSize"].InnerText);
@@ -226,10 +223,7 @@ public class ContactSheet_Image
 		Vector4 vector = Util.Parse4(_node.Attributes["UV"].InnerText);
 		float height = vector.w - vector.y;
 		this.UV = new Rect(vector.x, 1f - vector.y - height, vector.z - vector.x, height);
-		this.Filename = this.Filename.TrimStart(new char[]
-		{
-			'/'
-		});
+		this.Filename = this.Filename.TrimStart('/');
 		Util.Hash(this.Filename, ref this.m_HashCode);
 	}
 }

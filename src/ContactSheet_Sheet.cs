@@ -78,22 +78,13 @@ public class ContactSheet_Sheet
 		if (_node.Attributes["Filename"] != null)
 		{
 			this.Filename = _node.Attributes["Filename"].InnerText;
-			this.m_pTexture = (Resources.Load(_folderadditon + "/" + this.Filename) as Texture2D);
+			this.m_pTexture = Resources.Load(_folderadditon + "/" + this.Filename) as Texture2D;
 		}
 		if (_node.Attributes["Size"] != null)
 		{
 			this.Size = Util.Parse2(_node.Attributes["Size"].InnerText);
 		}
-		Logging.m_pInstance.Message(string.Concat(new string[]
-		{
-			"Image: ",
-			this.Filename,
-			" [ Count: ",
-			_node.ChildNodes.Count.ToString(),
-			" ] [ Size: ",
-			this.Size.ToString(),
-			" ]"
-		}));
+		Logging.m_pInstance.Message("Image: " + this.Filename + " [ Count: " + _node.ChildNodes.Count.ToString() + " ] [ Size: " + this.Size.ToString() + " ]");
 		for (int i = 0; i < _node.ChildNodes.Count; i++)
 		{
 			ContactSheet_Image contactSheet_Image = new ContactSheet_Image();
@@ -109,8 +100,7 @@ public class ContactSheet_Sheet
 		{
 			if (current.HashCode == hash)
 			{
-				ContactSheet_Image result = current;
-				return result;
+				return current;
 			}
 		}
 		return null;
@@ -122,8 +112,7 @@ public class ContactSheet_Sheet
 		{
 			if (current.Filename.IndexOf(filename, StringComparison.OrdinalIgnoreCase) != -1 && current.Filename.Length == filename.Length)
 			{
-				ContactSheet_Image result = current;
-				return result;
+				return current;
 			}
 		}
 		return null;

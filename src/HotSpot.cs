@@ -14,7 +14,7 @@ public class HotSpot
 
 	private Vector3 m_Circle;
 
-	private HotSpot._TYPE m_Type;
+	private _TYPE m_Type;
 
 	public Rect Area
 	{
@@ -32,7 +32,7 @@ public class HotSpot
 		}
 	}
 
-	public HotSpot._TYPE Type
+	public _TYPE Type
 	{
 		get
 		{
@@ -47,9 +47,9 @@ public class HotSpot
 	public void AddArea(Rect _rect)
 	{
 		_rect = Util.ScreenCalc(_rect, enums._ORIGIN.Center);
-		this.Type = HotSpot._TYPE.eRect;
+		this.Type = _TYPE.eRect;
 		float height = _rect.height;
-		_rect.yMin = (float)Screen.height - _rect.yMax;
+		_rect.yMin = Screen.height - _rect.yMax;
 		_rect.yMax = _rect.yMin + height;
 		this.m_Area = _rect;
 	}
@@ -57,33 +57,33 @@ public class HotSpot
 	public void AddCircle(float _x, float _y, float _radius)
 	{
 		Vector2 vector = Util.ScreenCalc(new Vector2(_x, _y), enums._ORIGIN.Center);
-		this.Type = HotSpot._TYPE.eCircle;
+		this.Type = _TYPE.eCircle;
 		this.m_Circle = new Vector3(vector.x, vector.y, _radius);
-		this.m_Circle.y = (float)Screen.height - this.m_Circle.y;
+		this.m_Circle.y = Screen.height - this.m_Circle.y;
 	}
 
 	public bool Check(float _x, float _y, bool _pressed)
 	{
 		switch (this.Type)
 		{
-		case HotSpot._TYPE.eRect:
+		case _TYPE.eRect:
 			if (_x >= this.m_Area.xMin && _x <= this.m_Area.xMax && _y >= this.m_Area.yMin && _y <= this.m_Area.yMax)
 			{
 				return true;
 			}
 			break;
-		case HotSpot._TYPE.eCircle:
+		case _TYPE.eCircle:
 		{
-			Vector2 a = new Vector2(this.Circle.x, this.Circle.y);
-			Vector2 b = new Vector2(_x, _y);
-			float num = Vector2.Distance(a, b);
-			if (num <= this.Circle.z)
+			Vector2 centre = new Vector2(this.Circle.x, this.Circle.y);
+			Vector2 point = new Vector2(_x, _y);
+			float distance = Vector2.Distance(centre, point);
+			if (distance <= this.Circle.z)
 			{
 				return true;
 			}
 			break;
 		}
-		case HotSpot._TYPE.ePolygon:
+		case _TYPE.ePolygon:
 			break;
 		default:
 			return false;

@@ -121,11 +121,11 @@ public class LargeBitmapFont : Baseitem
 
 	private float m_ScaleHeight = 1f;
 
-	private List<LargeBitmapFont.Letter> m_pUVData = new List<LargeBitmapFont.Letter>();
+	private List<Letter> m_pUVData = new List<Letter>();
 
-	public LargeBitmapFont._Alignment m_Alignment;
+	public _Alignment m_Alignment;
 
-	private List<LargeBitmapFont.Character> m_StringGraphics = new List<LargeBitmapFont.Character>();
+	private List<Character> m_StringGraphics = new List<Character>();
 
 	private float m_AlignmentOffset;
 
@@ -185,7 +185,7 @@ public class LargeBitmapFont : Baseitem
 		}
 	}
 
-	public LargeBitmapFont._Alignment Alignment
+	public _Alignment Alignment
 	{
 		get
 		{
@@ -221,7 +221,7 @@ public class LargeBitmapFont : Baseitem
 		}
 	}
 
-	public List<LargeBitmapFont.Letter> LetterData
+	public List<Letter> LetterData
 	{
 		get
 		{
@@ -235,17 +235,17 @@ public class LargeBitmapFont : Baseitem
 
 	public void Initialise(string _resource)
 	{
-		this.m_pUVData.Add(new LargeBitmapFont.Letter(Convert.ToInt32('0'), new Rect(0f, 0f, 0.0625f, 1f)));
-		this.m_pUVData.Add(new LargeBitmapFont.Letter(Convert.ToInt32('1'), new Rect(0.0625f, 0f, 0.0625f, 1f)));
-		this.m_pUVData.Add(new LargeBitmapFont.Letter(Convert.ToInt32('2'), new Rect(0.125f, 0f, 0.0625f, 1f)));
-		this.m_pUVData.Add(new LargeBitmapFont.Letter(Convert.ToInt32('3'), new Rect(0.1875f, 0f, 0.0625f, 1f)));
-		this.m_pUVData.Add(new LargeBitmapFont.Letter(Convert.ToInt32('4'), new Rect(0.25f, 0f, 0.0625f, 1f)));
-		this.m_pUVData.Add(new LargeBitmapFont.Letter(Convert.ToInt32('5'), new Rect(0.3125f, 0f, 0.0625f, 1f)));
-		this.m_pUVData.Add(new LargeBitmapFont.Letter(Convert.ToInt32('6'), new Rect(0.375f, 0f, 0.0625f, 1f)));
-		this.m_pUVData.Add(new LargeBitmapFont.Letter(Convert.ToInt32('7'), new Rect(0.4375f, 0f, 0.0625f, 1f)));
-		this.m_pUVData.Add(new LargeBitmapFont.Letter(Convert.ToInt32('8'), new Rect(0.5f, 0f, 0.0625f, 1f)));
-		this.m_pUVData.Add(new LargeBitmapFont.Letter(Convert.ToInt32('9'), new Rect(0.5625f, 0f, 0.0625f, 1f)));
-		this.m_pFont = (Resources.Load(_resource, typeof(Texture2D)) as Texture2D);
+		this.m_pUVData.Add(new Letter(Convert.ToInt32('0'), new Rect(0f, 0f, 0.0625f, 1f)));
+		this.m_pUVData.Add(new Letter(Convert.ToInt32('1'), new Rect(0.0625f, 0f, 0.0625f, 1f)));
+		this.m_pUVData.Add(new Letter(Convert.ToInt32('2'), new Rect(0.125f, 0f, 0.0625f, 1f)));
+		this.m_pUVData.Add(new Letter(Convert.ToInt32('3'), new Rect(0.1875f, 0f, 0.0625f, 1f)));
+		this.m_pUVData.Add(new Letter(Convert.ToInt32('4'), new Rect(0.25f, 0f, 0.0625f, 1f)));
+		this.m_pUVData.Add(new Letter(Convert.ToInt32('5'), new Rect(0.3125f, 0f, 0.0625f, 1f)));
+		this.m_pUVData.Add(new Letter(Convert.ToInt32('6'), new Rect(0.375f, 0f, 0.0625f, 1f)));
+		this.m_pUVData.Add(new Letter(Convert.ToInt32('7'), new Rect(0.4375f, 0f, 0.0625f, 1f)));
+		this.m_pUVData.Add(new Letter(Convert.ToInt32('8'), new Rect(0.5f, 0f, 0.0625f, 1f)));
+		this.m_pUVData.Add(new Letter(Convert.ToInt32('9'), new Rect(0.5625f, 0f, 0.0625f, 1f)));
+		this.m_pFont = Resources.Load(_resource, typeof(Texture2D)) as Texture2D;
 		if (this.m_pFont == null)
 		{
 			Game.m_pInstance.Log.Message("Missing Font Graphic: " + _resource);
@@ -259,15 +259,15 @@ public class LargeBitmapFont : Baseitem
 		XmlTextReader reader = new XmlTextReader(memoryStream);
 		XmlDocument xmlDocument = new XmlDocument();
 		xmlDocument.Load(reader);
-		XmlNode xmlNode = xmlDocument.SelectSingleNode("Settings");
-		XmlNode xmlNode2 = xmlNode.SelectSingleNode("Texture");
-		if (xmlNode2 != null)
+		XmlNode settingsNode = xmlDocument.SelectSingleNode("Settings");
+		XmlNode textureNode = settingsNode.SelectSingleNode("Texture");
+		if (textureNode != null)
 		{
-			string text = xmlNode2.Attributes["resource"].Value;
-			this.m_pFont = (Resources.Load(text, typeof(Texture2D)) as Texture2D);
+			string textureResource = textureNode.Attributes["resource"].Value;
+			this.m_pFont = Resources.Load(textureResource, typeof(Texture2D)) as Texture2D;
 			if (this.m_pFont == null)
 			{
-				Game.m_pInstance.Log.Message("Missing Font Graphic: " + xmlNode2.Attributes["resource"].Value);
+				Game.m_pInstance.Log.Message("Missing Font Graphic: " + textureNode.Attributes["resource"].Value);
 				return;
 			}
 		}
@@ -276,34 +276,34 @@ public class LargeBitmapFont : Baseitem
 			Game.m_pInstance.Log.Message("Missing Texture Child Attribute Graphic: " + _resource);
 			return;
 		}
-		XmlNode xmlNode4 = xmlNode.SelectSingleNode("Data");
-		string text2 = string.Empty;
-		string text3 = string.Empty;
+		XmlNode dataNode = settingsNode.SelectSingleNode("Data");
+		string symbol = string.Empty;
+		string filename = string.Empty;
 		ContactSheet_Image contactSheet_Image = null;
-		foreach (XmlNode current in xmlNode4)
+		foreach (XmlNode current in dataNode)
 		{
-			int num = -1;
-			text2 = current.Attributes["symbol"].Value;
-			if (text2.IndexOf("^and") != -1)
+			int code = -1;
+			symbol = current.Attributes["symbol"].Value;
+			if (symbol.IndexOf("^and") != -1)
 			{
-				num = Convert.ToInt32('&');
+				code = Convert.ToInt32('&');
 			}
 			else
 			{
-				num = Convert.ToInt32(text2[0]);
+				code = Convert.ToInt32(symbol[0]);
 			}
 			contactSheet_Image = null;
 			if (current.Attributes["filename"] != null)
 			{
-				text3 = current.Attributes["filename"].Value;
-				if (text3 != string.Empty)
+				filename = current.Attributes["filename"].Value;
+				if (filename != string.Empty)
 				{
-					contactSheet_Image = Game.m_pInstance.ContactSheet.Image(text3 + ".png");
+					contactSheet_Image = Game.m_pInstance.ContactSheet.Image(filename + ".png");
 				}
 			}
 			if (contactSheet_Image != null)
 			{
-				LargeBitmapFont.Letter letter = new LargeBitmapFont.Letter(num, contactSheet_Image.UV);
+				Letter letter = new Letter(code, contactSheet_Image.UV);
 				letter.SheetImage = contactSheet_Image;
 				letter.FontGraphic = contactSheet_Image.Sheet.Texture;
 				this.m_pUVData.Add(letter);
@@ -330,17 +330,16 @@ public class LargeBitmapFont : Baseitem
 
 	public void AddCharacter(int _code, Rect _rect)
 	{
-		this.m_pUVData.Add(new LargeBitmapFont.Letter(_code, _rect));
+		this.m_pUVData.Add(new Letter(_code, _rect));
 	}
 
-	private LargeBitmapFont.Letter FindLetter(int _code)
+	private Letter FindLetter(int _code)
 	{
-		foreach (LargeBitmapFont.Letter current in this.m_pUVData)
+		foreach (Letter current in this.m_pUVData)
 		{
 			if (current.Code == _code)
 			{
-				LargeBitmapFont.Letter result = current;
-				return result;
+				return current;
 			}
 		}
 		return null;
@@ -348,16 +347,16 @@ public class LargeBitmapFont : Baseitem
 
 	public void UpdatePosition()
 	{
-		int num = 0;
+		int graphicIndex = 0;
 		for (int i = 0; i < this.TextString.Length; i++)
 		{
-			if (num < this.m_StringGraphics.Count && this.FindLetter((int)this.TextString[i]) != null)
+			if (graphicIndex < this.m_StringGraphics.Count && this.FindLetter(this.TextString[i]) != null)
 			{
 				Vector2 position = this.Position + this.OffsetPosition;
-				position.x += this.DefaultLetterWidth * this.Scale * (float)i + this.Padding * (float)i - this.Padding - this.m_AlignmentOffset;
-				this.m_StringGraphics[num].Graphic.Position = position;
-				this.m_StringGraphics[num].Position = position;
-				num++;
+				position.x += this.DefaultLetterWidth * this.Scale * i + this.Padding * i - this.Padding - this.m_AlignmentOffset;
+				this.m_StringGraphics[graphicIndex].Graphic.Position = position;
+				this.m_StringGraphics[graphicIndex].Position = position;
+				graphicIndex++;
 			}
 		}
 	}
@@ -365,49 +364,49 @@ public class LargeBitmapFont : Baseitem
 	private void ProcessString()
 	{
 		this.m_StringGraphics.Clear();
-		LargeBitmapFont.Letter letter = null;
-		float num = this.DefaultLetterWidth * this.Scale * (float)this.TextString.Length + this.Padding * (float)this.TextString.Length;
-		if (this.m_Alignment == LargeBitmapFont._Alignment.LEFT)
+		Letter letter = null;
+		float alignmentOffset = this.DefaultLetterWidth * this.Scale * this.TextString.Length + this.Padding * this.TextString.Length;
+		if (this.m_Alignment == _Alignment.LEFT)
 		{
-			num = 0f;
+			alignmentOffset = 0f;
 		}
-		else if (this.m_Alignment == LargeBitmapFont._Alignment.CENTER)
+		else if (this.m_Alignment == _Alignment.CENTER)
 		{
-			num *= 0.5f;
+			alignmentOffset *= 0.5f;
 		}
-		else if (this.m_Alignment == LargeBitmapFont._Alignment.RIGHT)
+		else if (this.m_Alignment == _Alignment.RIGHT)
 		{
 		}
-		this.m_AlignmentOffset = num;
+		this.m_AlignmentOffset = alignmentOffset;
 		for (int i = 0; i < this.TextString.Length; i++)
 		{
-			LargeBitmapFont.Character character = new LargeBitmapFont.Character();
+			Character character = new Character();
 			character.Graphic = new Sprite();
 			Vector2 position = this.Position + this.OffsetPosition;
-			position.x += this.DefaultLetterWidth * this.Scale * (float)i + this.Padding * (float)i - this.Padding - num;
+			position.x += this.DefaultLetterWidth * this.Scale * i + this.Padding * i - this.Padding - alignmentOffset;
 			character.Position = position;
-			letter = this.FindLetter((int)this.TextString[i]);
+			letter = this.FindLetter(this.TextString[i]);
 			if (letter != null)
 			{
-				float num2 = this.DefaultLetterWidth;
-				float num3 = this.DefaultLetterHeight;
+				float width = this.DefaultLetterWidth;
+				float height = this.DefaultLetterHeight;
 				if (this.m_pFont == null)
 				{
 					character.Graphic.TextureReference(letter.FontGraphic);
-					if (letter.SheetImage.TrimSize.x <= num2)
+					if (letter.SheetImage.TrimSize.x <= width)
 					{
-						num2 = letter.SheetImage.TrimSize.x;
+						width = letter.SheetImage.TrimSize.x;
 					}
-					if (letter.SheetImage.TrimSize.y <= num3)
+					if (letter.SheetImage.TrimSize.y <= height)
 					{
-						num3 = letter.SheetImage.TrimSize.y;
+						height = letter.SheetImage.TrimSize.y;
 					}
 				}
 				else
 				{
 					character.Graphic.TextureReference(this.m_pFont);
 				}
-				character.Graphic.Size = new Vector2(num2 * this.ScaleWidth, num3 * this.ScaleHeight);
+				character.Graphic.Size = new Vector2(width * this.ScaleWidth, height * this.ScaleHeight);
 				character.Graphic.Scale = this.Scale;
 				character.Graphic.UV = letter.UV;
 				this.m_StringGraphics.Add(character);
@@ -431,7 +430,7 @@ public class LargeBitmapFont : Baseitem
 			this.ProcessString();
 			this.Dirty = false;
 		}
-		foreach (LargeBitmapFont.Character current in this.m_StringGraphics)
+		foreach (Character current in this.m_StringGraphics)
 		{
 			current.Graphic.Render();
 		}

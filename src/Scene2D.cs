@@ -20,7 +20,7 @@ public class Scene2D
 		}
 	}
 
-	private List<Scene2D.Item> m_Items = new List<Scene2D.Item>();
+	private List<Item> m_Items = new List<Item>();
 
 	private Vector2 m_Position = new Vector2(0f, 0f);
 
@@ -36,7 +36,7 @@ public class Scene2D
 		}
 	}
 
-	public List<Scene2D.Item> Items
+	public List<Item> Items
 	{
 		get
 		{
@@ -48,25 +48,25 @@ public class Scene2D
 	{
 		get
 		{
-			return this.m_Items.ConvertAll<Baseitem>(delegate(Scene2D.Item _item) { return _item.Data; });
+			return this.m_Items.ConvertAll<Baseitem>(delegate(Item _item) { return _item.Data; });
 		}
 	}
 
 	public void Add(Baseitem _item)
 	{
-		Scene2D.Item item = new Scene2D.Item();
+		Item item = new Item();
 		item.Data = _item;
 		this.m_Items.Add(item);
 	}
 
-	public Scene2D.Item Find(Baseitem _item)
+	public Item Find(Baseitem _item)
 	{
-		return this.m_Items.Find(delegate(Scene2D.Item _entry) { return _entry.Data == _item; });
+		return this.m_Items.Find(delegate(Item _entry) { return _entry.Data == _item; });
 	}
 
 	public void Render()
 	{
-		foreach (Scene2D.Item current in this.m_Items)
+		foreach (Item current in this.m_Items)
 		{
 			current.Data.OffsetPosition = this.m_Position;
 			current.Data.Render();

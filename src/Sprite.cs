@@ -68,7 +68,7 @@ public class Sprite : Baseitem
 		if (this.m_Texture != null)
 		{
 			this.UV = new Rect(0f, 0f, 1f, 1f);
-			this.Size = new Vector2((float)this.m_Texture.width, (float)this.m_Texture.height);
+			this.Size = new Vector2(this.m_Texture.width, this.m_Texture.height);
 		}
 	}
 

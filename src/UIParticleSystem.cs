@@ -101,7 +101,7 @@ public class UIParticleSystem : Baseitem
 
 	private Graph.CLinear m_ColourTable;
 
-	private List<UIParticleSystem.Particle> m_Particles = new List<UIParticleSystem.Particle>();
+	private List<Particle> m_Particles = new List<Particle>();
 
 	public int Count
 	{
@@ -176,14 +176,14 @@ public class UIParticleSystem : Baseitem
 		this.m_Particles.Clear();
 		for (int i = 0; i < this.m_Count; i++)
 		{
-			UIParticleSystem.Particle particle = new UIParticleSystem.Particle();
+			Particle particle = new Particle();
 			this.Birth(particle);
 			this.m_Particles.Add(particle);
 		}
 		this.m_Started = true;
 	}
 
-	private void Birth(UIParticleSystem.Particle _particle)
+	private void Birth(Particle _particle)
 	{
 		_particle.m_Age = 0f;
 		_particle.m_Life = Random.Range(this.m_Life.Min, this.m_Life.Max);
@@ -192,7 +192,7 @@ public class UIParticleSystem : Baseitem
 		_particle.m_Graphic.TextureReference(this.m_Texture);
 		if (this.m_Texture != null)
 		{
-			_particle.m_Graphic.Size = new Vector2((float)this.m_Texture.width, (float)this.m_Texture.height);
+			_particle.m_Graphic.Size = new Vector2(this.m_Texture.width, this.m_Texture.height);
 		}
 	}
 
@@ -204,7 +204,7 @@ public class UIParticleSystem : Baseitem
 		}
 		float tick = Game.m_pInstance.FrameTick;
 		Vector4 value = default(Vector4);
-		foreach (UIParticleSystem.Particle current in this.m_Particles)
+		foreach (Particle current in this.m_Particles)
 		{
 			current.m_Age += tick;
 			if (current.m_Age >= current.m_Life)
@@ -217,7 +217,7 @@ public class UIParticleSystem : Baseitem
 			}
 			current.m_Graphic.Position += current.m_Velocity * tick;
 			current.m_Graphic.OffsetPosition = this.OffsetPosition;
-			double percent = (double)(current.m_Age / current.m_Life);
+			double percent = current.m_Age / current.m_Life;
 			if (this.m_ColourTable != null)
 			{
 				this.m_ColourTable.GetValueAtPercent(percent, ref value);
