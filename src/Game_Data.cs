@@ -439,22 +439,22 @@ public class Game_Data
 				m_pRoot = m_pDocument.SelectSingleNode("Root");
 				
 				// go select moles node 
-				XmlNode		molelist = null;
+				XmlNode		xml_list = null;
 				XmlNode		xml_resources = null;
 				
 				Vector2		vec2 = new Vector2();
 				
 				
-					molelist = m_pRoot.SelectSingleNode("MoleData");
-					foreach(XmlNode xml_mole in molelist)
+					xml_list = m_pRoot.SelectSingleNode("MoleData");
+					foreach(XmlNode xml_mole in xml_list)
 					{
 						Mole _md = new Mole();
-						_md.Name = (xml_mole.Attributes["Name"] as XmlNode).InnerText;
-						_md.Points = int.Parse((xml_mole.Attributes["Points"] as XmlNode).InnerText);
-						_md.HitPoints = int.Parse((xml_mole.Attributes["HitPoints"] as XmlNode).InnerText);
-						_md.MissedTime = int.Parse((xml_mole.Attributes["MissedTime"] as XmlNode).InnerText);
-						_md.HitTime = int.Parse((xml_mole.Attributes["HitTime"] as XmlNode).InnerText);
-						_md.DisplayTime = int.Parse((xml_mole.Attributes["DisplayTime"] as XmlNode).InnerText);
+						_md.Name = xml_mole.Attributes["Name"].InnerText;
+						_md.Points = int.Parse(xml_mole.Attributes["Points"].InnerText);
+						_md.HitPoints = int.Parse(xml_mole.Attributes["HitPoints"].InnerText);
+						_md.MissedTime = int.Parse(xml_mole.Attributes["MissedTime"].InnerText);
+						_md.HitTime = int.Parse(xml_mole.Attributes["HitTime"].InnerText);
+						_md.DisplayTime = int.Parse(xml_mole.Attributes["DisplayTime"].InnerText);
 						
 						// collect resources
 						xml_resources = xml_mole.SelectSingleNode("Resources");
@@ -485,24 +485,24 @@ public class Game_Data
 					}
 					
 					// collect level layout data
-					molelist = m_pRoot.SelectSingleNode("LevelLayouts");
-					foreach(XmlNode xml_mole in molelist.ChildNodes)
+					xml_list = m_pRoot.SelectSingleNode("LevelLayouts");
+					foreach(XmlNode xml_layout in xml_list.ChildNodes)
 					{
 						LevelLayout _ll = new LevelLayout();
-						_ll.ID = int.Parse((xml_mole.Attributes["ID"] as XmlNode).InnerText);
-						_ll.Name = (xml_mole.Attributes["Name"] as XmlNode).InnerText;
-						_ll.Difficulty = int.Parse((xml_mole.Attributes["Difficulty"] as XmlNode).InnerText);
+						_ll.ID = int.Parse(xml_layout.Attributes["ID"].InnerText);
+						_ll.Name = xml_layout.Attributes["Name"].InnerText;
+						_ll.Difficulty = int.Parse(xml_layout.Attributes["Difficulty"].InnerText);
 						
-						foreach(XmlNode xml_lel in xml_mole.ChildNodes)
+						foreach(XmlNode xml_item in xml_layout.ChildNodes)
 						{
 							LayoutItem item = new LayoutItem();
 							
-							item.Resource = (xml_lel.Attributes["Resource"] as XmlNode).InnerText;
-							item.Scale = double.Parse((xml_lel.Attributes["Scale"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
-							item.Stage = (xml_lel.Attributes["Stage"] as XmlNode).InnerText;
+							item.Resource = xml_item.Attributes["Resource"].InnerText;
+							item.Scale = double.Parse(xml_item.Attributes["Scale"].InnerText, CultureInfo.InvariantCulture);
+							item.Stage = xml_item.Attributes["Stage"].InnerText;
 							
 							Vector2 vec = vec2;
-							string[] arr_vals = (xml_lel.Attributes["Position"] as XmlNode).InnerText.Split(',');
+							string[] arr_vals = xml_item.Attributes["Position"].InnerText.Split(',');
 							vec.x = float.Parse(arr_vals[0], CultureInfo.InvariantCulture);
 							vec.y = float.Parse(arr_vals[1], CultureInfo.InvariantCulture);
 							
@@ -517,8 +517,8 @@ public class Game_Data
 					
 					
 					
-					molelist = m_pRoot.SelectSingleNode("TexturePacks");
-					foreach(XmlNode xml_tp in molelist.ChildNodes)
+					xml_list = m_pRoot.SelectSingleNode("TexturePacks");
+					foreach(XmlNode xml_tp in xml_list.ChildNodes)
 					{
 						TexturePack _tp = new TexturePack();
 						
@@ -528,11 +528,11 @@ public class Game_Data
 							{
 								TexturePackData _data = new TexturePackData();
 								
-								_data.Type = (xml_l.Attributes["Type"] as XmlNode).InnerText;
-								_data.Filename = (xml_l.Attributes["Filename"] as XmlNode).InnerText;
+								_data.Type = xml_l.Attributes["Type"].InnerText;
+								_data.Filename = xml_l.Attributes["Filename"].InnerText;
 								
-								_data.Position = Util.Parse2((xml_l.Attributes["Position"] as XmlNode).InnerText);
-								_data.Size = Util.Parse2((xml_l.Attributes["Size"] as XmlNode).InnerText);
+								_data.Position = Util.Parse2(xml_l.Attributes["Position"].InnerText);
+								_data.Size = Util.Parse2(xml_l.Attributes["Size"].InnerText);
 									
 								_tp.Data.Add(_data);
 							}
@@ -570,16 +570,16 @@ public class Game_Data
 
 			XmlNode 	node;
 			
-			foreach(XmlNode xml_mole in levelsroot.ChildNodes)
+			foreach(XmlNode xml_level in levelsroot.ChildNodes)
 			{
 				// create a level
 				LevelData leveldata = new LevelData();
 
-				leveldata.Name = (xml_mole.Attributes["Name"] as XmlNode).InnerText;
+				leveldata.Name = xml_level.Attributes["Name"].InnerText;
 				
 				LevelTimings	lt = new LevelTimings();
 				
-				XmlNode lnode = xml_mole.SelectSingleNode("Timings");
+				XmlNode lnode = xml_level.SelectSingleNode("Timings");
 				if (lnode != null)
 				{
 					for(int q=0; q< lnode.ChildNodes.Count; ++q)
@@ -590,30 +590,30 @@ public class Game_Data
 						{
 							if (node.Name == "Start")
 							{
-								lt.MaxStartTime = float.Parse((node.Attributes["MaxTime"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
-								lt.StartTime = float.Parse((node.Attributes["Time"] as XmlNode).InnerText, CultureInfo.InvariantCulture);	
-								lt.StartSpeed = float.Parse((node.Attributes["Speed"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
-								lt.PercentageNeeded = float.Parse((node.Attributes["PercentageNeeded"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
-								lt.WhiteFlagPercentage = float.Parse((node.Attributes["WhiteFlag"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
-								lt.FrenzyWaves = int.Parse((node.Attributes["FrenzyWaves"] as XmlNode).InnerText);
+								lt.MaxStartTime = float.Parse(node.Attributes["MaxTime"].InnerText, CultureInfo.InvariantCulture);
+								lt.StartTime = float.Parse(node.Attributes["Time"].InnerText, CultureInfo.InvariantCulture);	
+								lt.StartSpeed = float.Parse(node.Attributes["Speed"].InnerText, CultureInfo.InvariantCulture);
+								lt.PercentageNeeded = float.Parse(node.Attributes["PercentageNeeded"].InnerText, CultureInfo.InvariantCulture);
+								lt.WhiteFlagPercentage = float.Parse(node.Attributes["WhiteFlag"].InnerText, CultureInfo.InvariantCulture);
+								lt.FrenzyWaves = int.Parse(node.Attributes["FrenzyWaves"].InnerText);
 								
 							}
 							if (node.Name == "Mole")
 							{
 								lt.StartTimeBetweenMoles = new LevelTimings.Timing();
-								lt.StartTimeBetweenMoles.Value = float.Parse((node.Attributes["TimeBetween"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
+								lt.StartTimeBetweenMoles.Value = float.Parse(node.Attributes["TimeBetween"].InnerText, CultureInfo.InvariantCulture);
 								lt.StartTimeBetweenMoles.MinimumValue = 0.0f;
 								lt.StartTimeMoleStaysFor = new LevelTimings.Timing();
-								lt.StartTimeMoleStaysFor.Value = float.Parse((node.Attributes["TimeStaysForPercentage"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
+								lt.StartTimeMoleStaysFor.Value = float.Parse(node.Attributes["TimeStaysForPercentage"].InnerText, CultureInfo.InvariantCulture);
 								lt.StartTimeMoleStaysFor.MinimumValue = 0.0f;	
 							}
 							if (node.Name =="AllowMultiple")
 							{
 								Vector4 perc = new Vector4(0,0,0,0);
-								perc.x = float.Parse((node.Attributes["Single"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
-								perc.y = float.Parse((node.Attributes["Dual"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
-								perc.z = float.Parse((node.Attributes["Triple"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
-								perc.w = float.Parse((node.Attributes["Quad"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
+								perc.x = float.Parse(node.Attributes["Single"].InnerText, CultureInfo.InvariantCulture);
+								perc.y = float.Parse(node.Attributes["Dual"].InnerText, CultureInfo.InvariantCulture);
+								perc.z = float.Parse(node.Attributes["Triple"].InnerText, CultureInfo.InvariantCulture);
+								perc.w = float.Parse(node.Attributes["Quad"].InnerText, CultureInfo.InvariantCulture);
 						
 								lt.MultiplePercentages = perc;
 							}
@@ -621,7 +621,7 @@ public class Game_Data
 					}	
 
 					leveldata.Timings = lt;
-					lnode = xml_mole.SelectSingleNode("Moles");
+					lnode = xml_level.SelectSingleNode("Moles");
 
 					if (lnode != null)
 					{
@@ -632,7 +632,7 @@ public class Game_Data
 							// Node NAME = (BOMB)BasicMole, HardMole ... & etc
 							lmd.Name = lnode.ChildNodes[q].Name;
 							// Attribute  PercentageAppear = "30" 
-							lmd.Percentage = float.Parse((lnode.ChildNodes[q].Attributes["PercentageAppear"] as XmlNode).InnerText, CultureInfo.InvariantCulture);
+							lmd.Percentage = float.Parse(lnode.ChildNodes[q].Attributes["PercentageAppear"].InnerText, CultureInfo.InvariantCulture);
 
 							leveldata.PercentageMoleData.Add(lmd);
 						}
