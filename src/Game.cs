@@ -59,7 +59,7 @@ public class Game : MonoBehaviour
 
         m_ContactSheet.Load("contactsheet", "Textures");
         m_GameData.Scan("gamedata");
-        m_MainGame.Initiailise();
+        m_MainGame.Initialise();
         m_Title.Initialise();
         m_KeyboardEntry.Initialise(m_Title.HighScore);
         m_Splash.Initialise();

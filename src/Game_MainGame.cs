@@ -340,7 +340,7 @@ public class Game_MainGame
         set { m_Summary = value; }
     }
 
-    public void Initiailise()
+    public void Initialise()
     {
         m_pGameDetails = new Game_Details();
         m_GameScene = new Game_SceneRendering();
@@ -894,9 +894,9 @@ public class Game_MainGame
         {
             m_pGameDetails.Render();
             
-            foreach (Game_MainGame.MoleData molePtr in m_pMoles)
+            foreach (MoleData molePtr in m_pMoles)
             {
-                if (molePtr.State == Game_MainGame.MoleState.Upright)
+                if (molePtr.State == MoleState.Upright)
                 {
                     if (!molePtr.FiredGun)
                     {
@@ -924,7 +924,7 @@ public class Game_MainGame
                                     Game.m_pInstance.MainGame.GameDetails.Lives--;
                                     Game.m_pInstance.MainGame.GameDetails.UpdateLives();
                                     Game.m_pInstance.MainGame.GameSceneRendering.InitFingerParticleSystem(molePtr.ID, 0);
-                                    molePtr.State = Game_MainGame.MoleState.GoingDown;
+                                    molePtr.State = MoleState.GoingDown;
                                 }
                             }
 
@@ -984,7 +984,7 @@ public class Game_MainGame
     {
         Game_Data game_data = Game.m_pInstance.GameData;
 
-        Vector3 pos = (Vector3)_mole.BaseGraphic.m_TransformOffset;
+        Vector3 pos = _mole.BaseGraphic.m_TransformOffset;
 
         _mole.BaseGraphic.DeleteAnims();
         _mole.BaseGraphic.Load(game_data.MoleList[_rndmole].Resource.Pouch.Graphic);
@@ -1188,7 +1188,7 @@ public class Game_MainGame
                 Game.m_pInstance.MainGame.GameDetails.LevelMoleCount--;
             }
             molePtr.BaseGraphic.DeleteAnims();
-            Vector3 pos = (Vector3)molePtr.BaseGraphic.m_TransformOffset;
+            Vector3 pos = molePtr.BaseGraphic.m_TransformOffset;
  
             Graph.CLinear posloop = new Graph.CLinear();
             posloop.Add(new Vector4(pos.x, pos.y, 0, 0), 0);
@@ -1326,7 +1326,7 @@ public class Game_MainGame
             do
             {
                 holeID = UnityEngine.Random.Range(0, m_pMoles.Count);
-                if (m_pMoles[holeID].BaseGraphic.AnimCount == 0 && m_pMoles[holeID].State == Game_MainGame.MoleState.Static)
+                if (m_pMoles[holeID].BaseGraphic.AnimCount == 0 && m_pMoles[holeID].State == MoleState.Static)
                 {
                     found = true;
                    
@@ -1447,8 +1447,8 @@ public class Game_MainGame
             if (randmole == 1)
             {
                 
-                int testWeDoIt = UnityEngine.Random.Range(0, 100);
-                if (testWeDoIt > GameDetails.GeneralHatPercentage)
+                int randhat = UnityEngine.Random.Range(0, 100);
+                if (randhat > GameDetails.GeneralHatPercentage)
                 {
                     m_pMoles[holeID].HatGraphic.Visible = false;
                 }
@@ -1505,7 +1505,7 @@ public class Game_MainGame
 
         double scale = _mole.BaseGraphic.Scale;
 
-        Vector3 pos = (Vector3)_mole.BaseGraphic.m_TransformOffset;
+        Vector3 pos = _mole.BaseGraphic.m_TransformOffset;
 
         Graph.CLinear pos1 = new Graph.CLinear();
         pos1.Add(new Vector4(pos.x, pos.y, 0, 0), 0);
@@ -1545,13 +1545,13 @@ public class Game_MainGame
  
         float barsize = (215.0f / GameDetails.LevelMoleCount);
         
-        float rndmval = barsize * (GameDetails.LevelMoleCount - GameDetails.MolesMissed);
+        float targetvalue = barsize * (GameDetails.LevelMoleCount - GameDetails.MolesMissed);
 
-        GameDetails.TargetBar.SetValue(rndmval);
-        GameDetails.PercentageComplete = rndmval;
+        GameDetails.TargetBar.SetValue(targetvalue);
+        GameDetails.PercentageComplete = targetvalue;
 
         // Change colour of bar
-        float perctillwin = 0.46511627906976745348837209302326f * rndmval;
+        float perctillwin = 0.46511627906976745348837209302326f * targetvalue;
         
         float onepixel = 0.5f / 255;
 
@@ -1594,8 +1594,8 @@ public class Game_MainGame
                     molePtr.FrameCount = 0;
                 }
 
-                string testres = "stars/STARS_000" + molePtr.FrameCount.ToString("00") + ".png";
-                molePtr.StarsOverlay.Load(testres, new Vector2(0, -300 * molePtr.BaseGraphic.Scale), enums._ORIGIN.Center);
+                string starsframe = "stars/STARS_000" + molePtr.FrameCount.ToString("00") + ".png";
+                molePtr.StarsOverlay.Load(starsframe, new Vector2(0, -300 * molePtr.BaseGraphic.Scale), enums._ORIGIN.Center);
                 molePtr.StarsOverlay.Scale = molePtr.BaseGraphic.Scale;
             }
             Baseitem.TransformItem Trans = molePtr.BaseGraphic.GetAnimType(enums._TRANSFORM.Position);
@@ -1631,25 +1631,25 @@ public class Game_MainGame
                         if (molePtr.MolePtr.Name.IndexOf("bullybeef", StringComparison.OrdinalIgnoreCase) == -1)
                         {
                            
-                            int TotKeysA = Trans.m_Transform.CurrentKeyID();
+                            int keyID = Trans.m_Transform.CurrentKeyID();
 
                             #region
-                            if (TotKeysA >= 0 && TotKeysA < 1)
+                            if (keyID >= 0 && keyID < 1)
                             {
                                 molePtr.State = MoleState.GoingUp;
                             }
-                            else if (TotKeysA >= 1 && TotKeysA < 2)
+                            else if (keyID >= 1 && keyID < 2)
                             {
                                 molePtr.State = MoleState.Upright;
                             }
-                            else if (TotKeysA >= 2 && TotKeysA < 3)
+                            else if (keyID >= 2 && keyID < 3)
                             {
                                 if (molePtr.State == MoleState.Upright)
                                 {
                                     molePtr.State = MoleState.DeductTime;
                                 }
                             }
-                            else if (TotKeysA >= 3)
+                            else if (keyID >= 3)
                             {
                                 molePtr.State = MoleState.Finished;
                                 molePtr.AllowedToBeClicked = false;
@@ -1843,17 +1843,17 @@ public class Game_MainGame
                     }else 
                     {
 
-                        Vector2 test = new Vector2(touch.m_vPosition.x, Screen.height - touch.m_vPosition.y);
+                        Vector2 touchpoint = new Vector2(touch.m_vPosition.x, Screen.height - touch.m_vPosition.y);
 
-                        if (molePtr.BaseGraphic.PointWithinArea(test))
+                        if (molePtr.BaseGraphic.PointWithinArea(touchpoint))
                         {
                             Baseitem.TransformItem Trans = molePtr.BaseGraphic.GetAnimType(enums._TRANSFORM.Position);
 
                             if (Trans != null && Trans.m_Transform.TimeThroughAnim <= 3000)
                             {
                                 Vector2 CenterPoint = molePtr.BaseGraphic.CenterPoint();
-                                float res = (test - CenterPoint).magnitude;
-                                if (res <= 80 * molePtr.BaseGraphic.Scale)
+                                float distance = (touchpoint - CenterPoint).magnitude;
+                                if (distance <= 80 * molePtr.BaseGraphic.Scale)
                                 {
                                     m_pParachuteData.CalculateBonus(molePtr);
                                     soundOnly = true;
@@ -1992,7 +1992,7 @@ public class Game_MainGame
                         moleClicked_.SplitLeft.DeleteAnims();
                         moleClicked_.SplitRight.DeleteAnims();
                         
-                        Vector3 pos = (Vector3)moleClicked_.BaseGraphic.m_TransformOffset;
+                        Vector3 pos = moleClicked_.BaseGraphic.m_TransformOffset;
 
                         if (allowed)
                         {
@@ -2116,7 +2116,7 @@ public class Game_MainGame
                 {
                     if (AnimData.KeyDataPtr.m_iID == 1)
                     {
-                        GameDetails.SpeedScore += Mathf.CeilToInt((float)(_mole.MolePtr.Points) * AnimData.KeyDataPtr.m_Percentage);
+                        GameDetails.SpeedScore += Mathf.CeilToInt(_mole.MolePtr.Points * AnimData.KeyDataPtr.m_Percentage);
                     }
                 }
             }
