@@ -22,16 +22,16 @@ public class Game_Countdown
         float centerx = (Game.m_pInstance.m_fDesignedWidth / 2);
         float centery = (Game.m_pInstance.m_fDesignedHeight / 2);
 
-		m_sprNum1.Load("hud/n3.png", (Vector2)(new Vector3(centerx, centery)), enums._ORIGIN.Center);
+		m_sprNum1.Load("hud/n3.png", new Vector2(centerx, centery), enums._ORIGIN.Center);
 		m_sprNum1.Alpha = 0;
 
-		m_sprNum2.Load("hud/n2.png", (Vector2)(new Vector3(centerx, centery)), enums._ORIGIN.Center);
+		m_sprNum2.Load("hud/n2.png", new Vector2(centerx, centery), enums._ORIGIN.Center);
 		m_sprNum2.Alpha = 0;
 
-		m_sprNum3.Load("hud/n1.png", (Vector2)(new Vector3(centerx, centery)), enums._ORIGIN.Center);
+		m_sprNum3.Load("hud/n1.png", new Vector2(centerx, centery), enums._ORIGIN.Center);
 		m_sprNum3.Alpha = 0;
 
-		m_sprGo.Load("hud/go.png", (Vector2)(new Vector3(centerx, centery)), enums._ORIGIN.Center);
+		m_sprGo.Load("hud/go.png", new Vector2(centerx, centery), enums._ORIGIN.Center);
 		m_sprGo.Alpha = 0;
 	}
 

@@ -409,8 +409,8 @@ public class Game_Details
     //
 	void UpdateScore()
     {
-        int texcceeding = 8 - Score.ToString().Length;
-        string PrependZeros = new string('0', texcceeding);
+        int zerocount = 8 - Score.ToString().Length;
+        string PrependZeros = new string('0', zerocount);
 		m_fntScore.Text(PrependZeros + Score.ToString());
 	}
 	

@@ -183,35 +183,35 @@ public class Game_HighScore
 		
 		for(int i=0;i<=_count;i++)
 		{
-			HighScoreData T = new HighScoreData();
-			T.Name = "BelvaZo";
-			T.Score = _startscore + (_increment * i);
-			T.FontScore.InitialiseFromXml("Textures/font_typewriter");	
-			T.FontScore.ScaleWidth = 0.8f;
-			T.FontScore.ScaleHeight = 0.8f;
-			T.FontScore.Padding = -14;
-			m_Scene.Add(T.FontScore);
-			T.FontScore.Text(T.Score.ToString("00000000"));
+			HighScoreData data = new HighScoreData();
+			data.Name = "BelvaZo";
+			data.Score = _startscore + (_increment * i);
+			data.FontScore.InitialiseFromXml("Textures/font_typewriter");	
+			data.FontScore.ScaleWidth = 0.8f;
+			data.FontScore.ScaleHeight = 0.8f;
+			data.FontScore.Padding = -14;
+			m_Scene.Add(data.FontScore);
+			data.FontScore.Text(data.Score.ToString("00000000"));
 			
-			ModifyRankIconViaScore(T.Rank, T.Score);
+			ModifyRankIconViaScore(data.Rank, data.Score);
 			
-			m_Scene.Add(T.Rank);
+			m_Scene.Add(data.Rank);
 			
-			T.FontLevel.InitialiseFromXml("Textures/font_typewriter");	
-			T.FontLevel.ScaleWidth = 0.8f;
-			T.FontLevel.ScaleHeight = 0.8f;
-			T.FontLevel.Padding = -14;
-			m_Scene.Add(T.FontLevel);
-			T.FontLevel.Text(T.Level.ToString("00"));
+			data.FontLevel.InitialiseFromXml("Textures/font_typewriter");	
+			data.FontLevel.ScaleWidth = 0.8f;
+			data.FontLevel.ScaleHeight = 0.8f;
+			data.FontLevel.Padding = -14;
+			m_Scene.Add(data.FontLevel);
+			data.FontLevel.Text(data.Level.ToString("00"));
 			
-			T.FontName.InitialiseFromXml("Textures/font_typewriter");	
-			T.FontName.ScaleWidth = 0.8f;
-			T.FontName.ScaleHeight = 0.8f;
-			T.FontName.Padding = -14;
-			m_Scene.Add(T.FontName);
-			T.FontName.Text(T.Name);
+			data.FontName.InitialiseFromXml("Textures/font_typewriter");	
+			data.FontName.ScaleWidth = 0.8f;
+			data.FontName.ScaleHeight = 0.8f;
+			data.FontName.Padding = -14;
+			m_Scene.Add(data.FontName);
+			data.FontName.Text(data.Name);
 			
-			m_Data.Add(T);
+			m_Data.Add(data);
 		}
 	}
 	
@@ -346,7 +346,7 @@ public class Game_HighScore
 			m_Data[9].Level = _level;
 			
 			m_Data[9].FontScore.Text(m_Data[9].Score.ToString("00000000"));
-			m_Data[9].FontName.Text(m_Data[9].Name.ToString());
+			m_Data[9].FontName.Text(m_Data[9].Name);
 			m_Data[9].FontLevel.Text((m_Data[9].Level+1).ToString("00"));
 			Dirty();
 			
@@ -364,7 +364,7 @@ public class Game_HighScore
 				m_Data[i-1].Score = _value;
 				m_Data[i-1].Level = _level;
 				m_Data[i-1].FontScore.Text(m_Data[i-1].Score.ToString("00000000"));
-				m_Data[i-1].FontName.Text(m_Data[i-1].Name.ToString());
+				m_Data[i-1].FontName.Text(m_Data[i-1].Name);
 				m_Data[i-1].FontLevel.Text((m_Data[i-1].Level+1).ToString("00"));
 				Dirty();
 				

@@ -182,7 +182,7 @@ public class Game_LevelBar {
 		m_MaxTime		= _maxtime; // For Percentage Calcs;
 		m_StartTime		= _starttime;
 		m_TimeLeft		= _starttime; // _starttime Defined When Pressing Play Again Button On Screen
-		m_LevelBarDiv	= (double)m_Width / m_MaxTime;
+		m_LevelBarDiv	= m_Width / m_MaxTime;
 
 		m_sprFrontBar.Size = new UnityEngine.Vector2((float)(m_LevelBarDiv*m_StartTime),23);
 	}

@@ -28,22 +28,19 @@ public class BelvaZoSplash
         m_sprNoise.Scale = 1.05f;            
  
         //Offset Based on Relative Screen Centre. Remove all calc and the positions are ruined!
-        Vector2 o;
-        o = new Vector2();
-        float HalfWidth=halfwidth;
-        float HalfHeight=halfheight;
+        Vector2 offset;
 
-        Vector2 pfx = new Vector2(halfwidth, halfheight);
+        Vector2 centre = new Vector2(halfwidth, halfheight);
         
         
-        m_sprBackPlate.Load("title/backplate.png", new Vector2(HalfWidth-3.0f, HalfHeight-3.0f),enums._ORIGIN.Center);
-        m_sprLogo.Load("title/logo.png", new Vector2(HalfWidth, HalfHeight),enums._ORIGIN.Center);
+        m_sprBackPlate.Load("title/backplate.png", new Vector2(halfwidth-3.0f, halfheight-3.0f),enums._ORIGIN.Center);
+        m_sprLogo.Load("title/logo.png", new Vector2(halfwidth, halfheight),enums._ORIGIN.Center);
         
-        m_sprInnerCog.Load("title/innercog.png", new Vector2(HalfWidth+10.0f, HalfHeight-95.0f),enums._ORIGIN.Center); 
-        m_sprTopCog.Load("title/topcog.png", new Vector2(HalfWidth+10.0f, HalfHeight-95.0f),enums._ORIGIN.Center);   
-        o = new Vector2(HalfWidth+10.0f, HalfHeight-95.0f) - pfx;
-        m_sprInnerCog.Position=pfx + Util.ReScaleDirectionUsingRelativeScale(o);
-        m_sprTopCog.Position=pfx + Util.ReScaleDirectionUsingRelativeScale(o);
+        m_sprInnerCog.Load("title/innercog.png", new Vector2(halfwidth+10.0f, halfheight-95.0f),enums._ORIGIN.Center); 
+        m_sprTopCog.Load("title/topcog.png", new Vector2(halfwidth+10.0f, halfheight-95.0f),enums._ORIGIN.Center);   
+        offset = new Vector2(halfwidth+10.0f, halfheight-95.0f) - centre;
+        m_sprInnerCog.Position=centre + Util.ReScaleDirectionUsingRelativeScale(offset);
+        m_sprTopCog.Position=centre + Util.ReScaleDirectionUsingRelativeScale(offset);
 
         //DIsable Scaling From 960... (Breaks The Positions!)
         m_sprBackPlate.IgnoreScalingCalc = true;
@@ -59,16 +56,16 @@ public class BelvaZoSplash
         m_sprTopCog.LockAspectRatio = true;        
 
         //The orbitting floaty rings
-        m_sprRing1.Load("title/transmitcircle.png", new Vector2(HalfWidth+108.0f, HalfHeight-200.0f),enums._ORIGIN.Center);
+        m_sprRing1.Load("title/transmitcircle.png", new Vector2(halfwidth+108.0f, halfheight-200.0f),enums._ORIGIN.Center);
         m_sprRing1.Scale = m_RingScale1;
-        o = new Vector2(HalfWidth+108.0f, HalfHeight-200.0f) - pfx;
-        m_sprRing1.Position=pfx + Util.ReScaleDirectionUsingRelativeScale(o);
-        m_sprRing2.Load("title/transmitcircle.png", new Vector2(HalfWidth+108.0f, HalfHeight-200.0f),enums._ORIGIN.Center);
+        offset = new Vector2(halfwidth+108.0f, halfheight-200.0f) - centre;
+        m_sprRing1.Position=centre + Util.ReScaleDirectionUsingRelativeScale(offset);
+        m_sprRing2.Load("title/transmitcircle.png", new Vector2(halfwidth+108.0f, halfheight-200.0f),enums._ORIGIN.Center);
         m_sprRing2.Scale = m_RingScale2;
-        m_sprRing2.Position=pfx + Util.ReScaleDirectionUsingRelativeScale(o);
-        m_sprRing3.Load("title/transmitcircle.png", new Vector2(HalfWidth+108.0f, HalfHeight-200.0f),enums._ORIGIN.Center);
+        m_sprRing2.Position=centre + Util.ReScaleDirectionUsingRelativeScale(offset);
+        m_sprRing3.Load("title/transmitcircle.png", new Vector2(halfwidth+108.0f, halfheight-200.0f),enums._ORIGIN.Center);
         m_sprRing3.Scale = m_RingScale3;
-        m_sprRing3.Position=pfx + Util.ReScaleDirectionUsingRelativeScale(o);
+        m_sprRing3.Position=centre + Util.ReScaleDirectionUsingRelativeScale(offset);
 
         //Override to above scaled code above
         m_sprRing1.IgnoreScalingCalc = true; //Ensure it can be redefined... Raw values set above

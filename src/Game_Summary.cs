@@ -460,16 +460,16 @@ public class Game_Summary
 				}
 
 				float Percent = (2.0f - ClickTimer) * 0.5f;
-				float ScoreDisplay = (Mathf.Lerp(0, ((float)Game.m_pInstance.MainGame.GameDetails.SpeedScore + (float)m_AccuracyBonus + (float)m_BullyBonus), Percent));
+				float ScoreDisplay = Mathf.Lerp(0, Game.m_pInstance.MainGame.GameDetails.SpeedScore + m_AccuracyBonus + m_BullyBonus, Percent);
 				Game.m_pInstance.MainGame.GameDetails.Score = m_StartScore + Mathf.CeilToInt(ScoreDisplay);
 
-				float Speed = (Mathf.Lerp(0, ((float)Game.m_pInstance.MainGame.GameDetails.SpeedScore), Percent));
+				float Speed = Mathf.Lerp(0, Game.m_pInstance.MainGame.GameDetails.SpeedScore, Percent);
 				m_SpeedBonus.Text(Mathf.FloorToInt(Speed).ToString("000"));
 
-				float Accurate = (Mathf.Lerp(0, ((float)m_AccuracyBonus), Percent));
+				float Accurate = Mathf.Lerp(0, m_AccuracyBonus, Percent);
 				m_Accuracy.Text(Mathf.FloorToInt(Accurate).ToString("000"));
 
-				float bully = (Mathf.Lerp(0, ((float)m_BullyBonus), Percent));
+				float bully = Mathf.Lerp(0, m_BullyBonus, Percent);
 				m_BonusPoints.Text(Mathf.FloorToInt(bully).ToString("0000"));
 				ModifyRankIconViaScore();
 			}

@@ -214,7 +214,7 @@ public class Game_Title
         //
         switch (m_State)
         {
-            case 0:	// main title menu
+            case _TITLESTATE.Menu:	// main title menu
                     m_sprBack.Render();
                     m_sprLogo.Render();
                     m_sprTank.Render();
@@ -249,7 +249,7 @@ public class Game_Title
         {
             cTouch = Game.m_pInstance.GameController.TouchData(i);
 
-            if (m_State == 0)
+            if (m_State == _TITLESTATE.Menu)
             {
 
                 if (m_hspClearHighscores.Check(cTouch.m_vPosition.x, cTouch.m_vPosition.y, true))
