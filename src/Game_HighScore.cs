@@ -319,7 +319,7 @@ public class Game_HighScore
 	
 	public bool IsScoreWithinList(int _score)
 	{
-		if(_score >= m_Data[0].Score)
+		if(_score > m_Data[0].Score)
 		{
 			return true;
 		}

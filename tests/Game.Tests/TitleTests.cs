@@ -158,7 +158,7 @@ public class TitleTests
         Game_HighScore table = game.Title.HighScore;
         List<Game_HighScore.HighScoreData> rows = table.HighScoreDataPtr;   // 1000 at 0 .. 3250 at 9
         Assert.Equal(-1, table.InsertScore("low", 1000, 0));
-        Assert.False(table.IsScoreWithinList(999));
+        Assert.False(table.IsScoreWithinList(1000));   // a tie with the bottom row stays off the table
         Assert.Equal(0, table.InsertScore("top", 5000, 3));
         Assert.Equal(new int[] { 1250, 3250, 5000 }, new int[] { rows[0].Score, rows[8].Score, rows[9].Score });
         Assert.Equal("top", rows[9].Name);
