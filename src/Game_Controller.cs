@@ -131,7 +131,11 @@ public class Game_Controller : MonoBehaviour {
 
  public CTouch TouchData(int _id) 
  {
-  return m_BaseTouch[_id] as CTouch;
+  foreach (CTouch touch in m_BaseTouch) {
+   if((touch.m_State == _STATE.Pressing || touch.m_State == _STATE.Swiping) && _id-- == 0)
+    return touch;
+  }
+  return null;
  }
 
  public void ClearTouch(CTouch touch) {

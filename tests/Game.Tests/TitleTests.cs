@@ -86,7 +86,17 @@ public class TitleTests
         for (int i = 0; i < 21; i++)
             Key(644, 560);
         Assert.Equal(string.Empty, rows[0].Name);
-        Key(204, 430);   // B
+        // B, with a second finger held on no key after the first lifts: only the finger that is down counts
+        Touch held = Play.Finger(800, 300, TouchPhase.Began);
+        held.fingerId = 1;
+        Play.Frame(Play.Finger(204, 430, TouchPhase.Began));
+        Play.Frame(Play.Finger(204, 430, TouchPhase.Stationary), held);
+        held.phase = TouchPhase.Stationary;
+        Play.Frame(Play.Finger(204, 430, TouchPhase.Ended), held);
+        Play.Wait(0.5f);
+        Assert.Equal("B", rows[0].Name);
+        held.phase = TouchPhase.Ended;
+        Play.Frame(held);
         Key(468, 560);   // Y
         Key(468, 430);   // E
 
