@@ -2136,9 +2136,6 @@ public class Game_MainGame
                     m_pGameDetails.MolesMissed = m_pGameDetails.LevelMoleCount;
                 }
             }
-        }else
-        {
-            Game.m_pInstance.MainGame.WhiteFlagsHits++;
         }
 
         _mole.State = MoleState.Static;

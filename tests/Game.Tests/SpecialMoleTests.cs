@@ -23,6 +23,13 @@ public class SpecialMoleTests
         Play.TapMole("medic");
         Assert.Equal(975, game.MainGame.GameDetails.Score);
         Assert.Equal(1, game.MainGame.MedicsHit);
+        // a medic left alone costs nothing
+        game = Play.StartPlaying(Play.TitleResume, 1, Play.SavedGame(7, 1000, 3));
+        int medic = Play.WaitForMole("medic", 30);
+        for (int frame = 0; frame < 600 && Play.UpMole("medic", medic) != -1; frame++)
+            Play.Frame();
+        Play.Wait(1);   // he has gone down
+        Assert.Equal(new int[] { -1, 0, 0 }, new int[] { Play.UpMole("medic", medic), game.MainGame.WhiteFlagsHits, game.MainGame.MedicsHit });
     }
 
     [Fact]
