@@ -1289,11 +1289,6 @@ public class Game_MainGame
 
     private void CreateMole(int _forcedhole = -1,int _forcedmole = -1,bool _bonusmole = false)
     {
-        // How many moles can pop out
-        if (!_bonusmole)
-        {
-            Game.m_pInstance.MainGame.GameDetails.LevelMoleCount++;
-        }
         int level = Game.m_pInstance.MainGame.GameDetails.Level;
         Game_Data.LevelData levelptr = Game.m_pInstance.GameData.LevelDataID(level);
 
@@ -1354,6 +1349,11 @@ public class Game_MainGame
         
         if( wegotone)
         {
+            // How many moles can pop out
+            if (!_bonusmole)
+            {
+                Game.m_pInstance.MainGame.GameDetails.LevelMoleCount++;
+            }
             double levelscale = Game.m_pInstance.GameData.LevelLayoutID(0).Items[holeID].Scale;
             m_pMoles[holeID].BaseGraphic.m_TransformOffset = new Vector2(0, 0);
 
