@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +28,15 @@ public class StartTests
                 total += mole.Percentage;
             Assert.Equal(100.0f, total);
         }
+
+        // a level with no timings of its own still gets its moles
+        string folder = Resources.folder;
+        Resources.folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        File.WriteAllText(Path.Combine(Resources.folder, "leveldata0.xml"),
+            "<Root><Levels><Level Name=\"22\"><Moles><softhat PercentageAppear=\"100\"/></Moles></Level></Levels></Root>");
+        game.GameData.ScanForLevelData();
+        Resources.folder = folder;
+        Assert.Equal("softhat", game.GameData.LevelDataID(21).PercentageMoleData[0].Name);
     }
 
     [Fact]
