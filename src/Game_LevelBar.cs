@@ -304,6 +304,7 @@ public class Game_LevelBar {
 			if (m_TimeLeft<=0)
 			{
 				m_IsFinished = true;
+				m_LevelCompleted = true;
 				
 				// Is Not A Negative Value So Its Good :)
 				float fNeeded	= 0;
@@ -357,7 +358,7 @@ public class Game_LevelBar {
 				m_TimeLeft = m_MaxTime;
 			}
 			
-			m_sprFrontBar.Size = new UnityEngine.Vector2(	(float)m_TimeLeft,
+			m_sprFrontBar.Size = new UnityEngine.Vector2(	(float)(m_LevelBarDiv*m_TimeLeft),
 															24);
 			m_sprFrontBar.Render();
 		}

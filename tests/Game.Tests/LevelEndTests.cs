@@ -31,6 +31,7 @@ public class LevelEndTests
         Game_Details details = game.MainGame.GameDetails;
         Assert.True(Play.WaitFor(Game_MainGame._MAINGAME.CompletedFailedMessage, 60));
         Assert.Equal(2, details.Lives);
+        Assert.True(details.LevelBar.LevelCompleted);   // its time ran out
         Assert.True(Play.WaitFor(Game_MainGame._MAINGAME.SummaryScreen, 5));
         Play.Wait(2.1f);
         Play.Tap(Play.SummaryPlay);
