@@ -202,7 +202,7 @@ public class Game_HighScore
 			data.FontLevel.ScaleHeight = 0.8f;
 			data.FontLevel.Padding = -14;
 			m_Scene.Add(data.FontLevel);
-			data.FontLevel.Text(data.Level.ToString("00"));
+			data.FontLevel.Text((data.Level+1).ToString("00"));
 			
 			data.FontName.InitialiseFromXml("Textures/font_typewriter");	
 			data.FontName.ScaleWidth = 0.8f;
@@ -269,7 +269,7 @@ public class Game_HighScore
 			data.Score = 0;
 			data.Level = 0;
 			data.FontScore.Text(data.Score.ToString("00000000"));
-			data.FontLevel.Text(data.Level.ToString("00"));
+			data.FontLevel.Text((data.Level+1).ToString("00"));
 			data.FontName.Text(data.Name);
 			
 			PlayerPrefs.SetString("Name" + i, data.Name);

@@ -107,7 +107,7 @@ public class Game_SpinningStars
 			}
 		}
 		
-		m_Stars.Scale = 1.0f;
+		m_Stars.Scale = _scale;
 		m_Stars.Size = new Vector2(128.0f,32.0f);
 		
 		m_Stars.Position = vPos;

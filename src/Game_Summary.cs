@@ -582,6 +582,7 @@ public class Game_Summary
 			m_sprFingerOverlay.Scale = 0.62f;
 		}
 
+		m_DoorTape.Alpha = 0.0f;
 		if (sum.m_IsDoor == false)
 		{
 			m_Door.Visible = false;

@@ -34,6 +34,7 @@ public class Logging
         {
             LogLine log = new LogLine();
             log.m_Rect.Set(0, Screen.height - (i * 19) - 20, 800, 20);
+            m_pLogs.Add(log);
         }
 
         m_pStyle.normal.textColor = Color.gray;
