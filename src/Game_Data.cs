@@ -622,22 +622,22 @@ public class Game_Data
 
 					leveldata.Timings = lt;
 				}
-				lnode = xml_level.SelectSingleNode("Moles");
+					lnode = xml_level.SelectSingleNode("Moles");
 
-				if (lnode != null)
-				{
-					// Level Mole Data
-					for(int q=0; q< lnode.ChildNodes.Count; ++q)
+					if (lnode != null)
 					{
-						LevelMoleData lmd = new LevelMoleData();
-						// Node NAME = (BOMB)BasicMole, HardMole ... & etc
-						lmd.Name = lnode.ChildNodes[q].Name;
-						// Attribute  PercentageAppear = "30" 
-						lmd.Percentage = float.Parse(lnode.ChildNodes[q].Attributes["PercentageAppear"].InnerText, CultureInfo.InvariantCulture);
+						// Level Mole Data
+						for(int q=0; q< lnode.ChildNodes.Count; ++q)
+						{
+							LevelMoleData lmd = new LevelMoleData();
+							// Node NAME = (BOMB)BasicMole, HardMole ... & etc
+							lmd.Name = lnode.ChildNodes[q].Name;
+							// Attribute  PercentageAppear = "30" 
+							lmd.Percentage = float.Parse(lnode.ChildNodes[q].Attributes["PercentageAppear"].InnerText, CultureInfo.InvariantCulture);
 
-						leveldata.PercentageMoleData.Add(lmd);
+							leveldata.PercentageMoleData.Add(lmd);
+						}
 					}
-				}
 				
 				m_LevelData.Add(leveldata);
 			}
